@@ -439,6 +439,9 @@ namespace TDDraw
 		// <summary>圧縮したメモリを返します</summary>
 		public TDDrawTextLetterMemory GetMemoryCompress() { throw new NotImplementedException(); }
 
+		// <summary>文字列を描画します、Clip は文字列の座標での描画の範囲です</summary>
+		public void Draw(System.Drawing.Graphics Draw, int X, int Y, System.Drawing.Rectangle Clip) { throw new NotImplementedException(); }
+
 		// <summary>値の種類の数で圧縮した配列の大きさを返します</summary>
 		public int GetByteSize(int ValueCount) { throw new NotImplementedException(); }
 	}
