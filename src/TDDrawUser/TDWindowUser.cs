@@ -69,7 +69,11 @@ namespace TDDrawUser
 			set
 			{
 				if (MyFocusControl == value)
+				{
+					if (value != null)
+						value.Focus();
 					return;
+				}
 				TDDrawControl LastControl = MyFocusControl;
 				MyFocusControl = value;
 				if (LastControl != null)
