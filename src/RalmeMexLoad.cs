@@ -234,7 +234,7 @@ namespace RalmeMex
 			for (int i = 0; i < ColorCount; i++)
 			{
 				ColorArray[i] = Reader.GetUInt32();
-				if (ColorArray[i] < (byte.MaxValue << 24))
+				if (ColorArray[i] < ((uint)byte.MaxValue << 24))
 				{
 					return SetError(Error_Format);
 				}
@@ -393,7 +393,7 @@ namespace RalmeMex
 			for (int i = 0; i < ColorCount; i++)
 			{
 				ColorArray[i] = Reader.GetUInt32();
-				if (ColorArray[i] < (byte.MaxValue << 24))
+				if (ColorArray[i] < ((uint)byte.MaxValue << 24))
 				{
 					return SetError(Error_Format);
 				}
@@ -492,7 +492,7 @@ namespace RalmeMex
 			for (int i = 0; i < ColorCount; i++)
 			{
 				ColorArray[i] = Reader.GetUInt32();
-				if (ColorArray[i] < (byte.MaxValue << 24))
+				if (ColorArray[i] < ((uint)byte.MaxValue << 24))
 				{
 					return SetError(Error_Format);
 				}
@@ -575,7 +575,7 @@ namespace RalmeMex
 			for (int i = 0; i < ColorCount; i++)
 			{
 				ColorArray[i] = Reader.GetUInt32();
-				if (ColorArray[i] < (byte.MaxValue << 24))
+				if (ColorArray[i] < ((uint)byte.MaxValue << 24))
 				{
 					return SetError(Error_Format);
 				}
@@ -591,10 +591,12 @@ namespace RalmeMex
 			Memory.FontLetterArray = FontLetterArray;
 			Memory.LetterCount = LetterMemorySize;
 			Memory.LetterTypeIDArray = Reader.GetByteArray();
-			Memory.FontIDArray = Reader.GetByteArray();
-			Memory.ColorIDArray = Reader.GetByteArray();
-			Reader.GetInt32();
-			Memory.LetterIDArray = Reader.GetByteArray();
+			if (FontCount > 1)
+				Memory.FontIDArray = Reader.GetByteArray();
+			if (ColorCount > 1)
+				Memory.ColorIDArray = Reader.GetByteArray();
+			if (Reader.GetInt32() > 1)
+				Memory.LetterIDArray = Reader.GetByteArray();
 			if (Reader.HasError == true)
 			{
 				return SetError(Error_Read);

@@ -23,7 +23,12 @@ namespace TDDrawUser
 		public const int HelpOptionSave = 14;
 		public const int HelpOptionHelp = 15;
 		public const int HelpTopicMissing = 16;
-		public const int DrawControlTextCount = 17;
+		public const int FontTitle = 17;
+		public const int FontSize = 18;
+		public const int FontBold = 19;
+		public const int FontItalic = 20;
+		public const int FontOffered = 21;
+		public const int HelpFileMissing = 22;
 
 		// <summary>言語です、"de" だけがドイツ語、他は英語です</summary>
 		static string MyTwoLetterISOLanguageName = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
@@ -53,13 +58,13 @@ namespace TDDrawUser
 						"Schließen", "Minimieren", "Hilfe", "Programminformation", "Fehler", "Information", "OK", "Abbrechen",
 						"Programm", "Kennung", "Dateiformate", "Befehlszeile", "Programm mit einer Datei dieser Formate starten:",
 						"-MultiLanguage de|en  Sprache der Anzeige", "-MultiLanguage Save  Sprachdatei schreiben", "-Help  Diese Hilfe anzeigen",
-						"Das Thema ist in der Hilfedatei nicht vorhanden:",
+						"Das Thema ist in der Hilfedatei nicht vorhanden:", "Schriftart", "Größe in Pixel", "Fett", "Kursiv", "Schriftarten des Textes", "Die Hilfedatei fehlt:",
 					} : new string[]
 					{
 						"Close", "Minimize", "Help", "Program information", "Error", "Information", "OK", "Cancel",
 						"Program", "ID", "File formats", "Command line", "Start the program with a file of these formats:",
 						"-MultiLanguage de|en  Language of the display", "-MultiLanguage Save  Write the language file", "-Help  Show this help",
-						"The topic is not in the help file:",
+						"The topic is not in the help file:", "Font", "Size in pixels", "Bold", "Italic", "Fonts of the text", "The help file is missing:",
 					};
 				return MyDrawControlText;
 			}

@@ -13,7 +13,10 @@ namespace TDDrawUser
 		public const int FileBackup = 4;
 		public const int FileBackupText = 5;
 		public const int FileAllFiles = 6;
-		public const int FileThumbnailTextCount = 7;
+		public const int FilePath = 7;
+		public const int FileBrowse = 8;
+		public const int FileBytes = 9;
+		public const int FileTexts = 10;
 
 		// <summary>言語です、"de" だけがドイツ語、他は英語です</summary>
 		static string MyTwoLetterISOLanguageName = CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
@@ -40,10 +43,10 @@ namespace TDDrawUser
 				if (MyFileThumbnailText == null)
 					MyFileThumbnailText = MyTwoLetterISOLanguageName == "de" ? new string[]
 					{
-						"Datei öffnen", "Datei speichern", "Format", "Dateigröße", "Sicherungskopie behalten", "Name der Sicherungskopie", "Alle Dateien",
+						"Datei öffnen", "Datei speichern", "Format", "Dateigröße", "Sicherungskopie behalten", "Zusatz im Namen der Sicherungskopie", "Alle Dateien", "Datei", "Durchsuchen…", "Bytes", "Texte",
 					} : new string[]
 					{
-						"Open file", "Save file", "Format", "File size", "Keep a backup", "Name of the backup", "All files",
+						"Open file", "Save file", "Format", "File size", "Keep a backup", "Addition to the backup's name", "All files", "File", "Browse…", "bytes", "Texts",
 					};
 				return MyFileThumbnailText;
 			}
