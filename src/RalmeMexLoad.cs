@@ -724,6 +724,7 @@ namespace RalmeMex
 			if (Data.Reader.Size == 0L)
 			{
 				Data.Error = Error_NoText;
+				Data.Reader.Close();
 				return Data;
 			}
 			if (Data.LoadBegin() == false)
