@@ -137,6 +137,13 @@ namespace TDDrawUser
 				Cursor = Cursors.Default;
 		}
 
+		// <summary>ダイアログとして表示します、前の表示の結果は消します</summary>
+		public new DialogResult ShowDialog()
+		{
+			DialogResult = DialogResult.None;
+			return base.ShowDialog();
+		}
+
 		// <summary>ウィンドウを閉じます</summary>
 		public void CloseWindow()
 		{
