@@ -162,7 +162,7 @@ namespace TDDrawUser
 			Window.Text = Text;
 			Window.ClientSize = new Size(TDGlobalSetting.ZoomInt32(Width), TDGlobalSetting.ZoomInt32(Height));
 			Window.FormBorderStyle = FormBorderStyle.FixedDialog;
-			Window.StartPosition = FormStartPosition.CenterParent;
+			Window.StartPosition = FormStartPosition.CenterScreen;
 			Window.MinimizeBox = false;
 			Window.MaximizeBox = false;
 			Window.ShowInTaskbar = false;
@@ -204,6 +204,7 @@ namespace TDDrawUser
 				OK.Text = TDDrawControlLanguage.DrawControlText[TDDrawControlLanguage.ButtonOK];
 				OK.DialogResult = DialogResult.OK;
 				Window.AcceptButton = OK;
+				Window.ActiveControl = OK;
 				Window.ShowDialog();
 			}
 		}
@@ -259,11 +260,11 @@ namespace TDDrawUser
 			string[] Text = TDDrawControlLanguage.DrawControlText;
 			using (Form Window = TDFormBuilder.CreateDialog(Text[TDDrawControlLanguage.FontTitle], 420, 300))
 			{
-				ComboBox Family = TDFormBuilder.Add(Window, new ComboBox(), 10, 10, 250, 24);
+				ComboBox Family = TDFormBuilder.Add(Window, new ComboBox(), 10, 10, 245, 24);
 				Family.DropDownStyle = ComboBoxStyle.DropDownList;
 				Family.Items.AddRange(FontFamily.Families.Select(Item => (object)Item.Name).ToArray());
-				TDFormBuilder.Add(Window, new Label(), 270, 12, 70, 20).Text = Text[TDDrawControlLanguage.FontSize];
-				NumericUpDown Size = TDFormBuilder.Add(Window, new NumericUpDown(), 345, 10, 65, 24);
+				TDFormBuilder.Add(Window, new Label(), 262, 12, 86, 20).Text = Text[TDDrawControlLanguage.FontSize];
+				NumericUpDown Size = TDFormBuilder.Add(Window, new NumericUpDown(), 348, 10, 62, 24);
 				Size.DecimalPlaces = 1;
 				Size.Minimum = 1;
 				Size.Maximum = 1000;
@@ -364,7 +365,7 @@ namespace TDDrawUser
 			return Path.Combine(Path.GetDirectoryName(Path.GetFullPath(FilePath)), String.Concat(Path.GetFileNameWithoutExtension(FilePath), String.IsNullOrEmpty(BackupText) ? "_backup" : BackupText, Path.GetExtension(FilePath)));
 		}
 
-		// <summary>ダイアログを表示します、保存するなら true で、バックアップを使うなら今のファイルを残します</summary>
+		// <summary>ダイアログを表示します、保存するなら true で、バックアップを使うなら今のファイルを残します、入力した拡張子の形式を選びます</summary>
 		public static bool ShowDialog(TDThumbnailSaveArgs Args)
 		{
 			string[] Text = TDFileThumbnailLanguage.FileThumbnailText;
@@ -403,7 +404,8 @@ namespace TDDrawUser
 				TDFormBuilder.AddButtons(Window, 280, 214);
 				if (Window.ShowDialog() != DialogResult.OK || PathBox.Text.Length == 0)
 					return false;
-				Args.FormatIndex = FormatBox.SelectedIndex;
+				int TypedIndex = Args.FormatList.FindIndex(Format => String.Equals(Format[1], Path.GetExtension(PathBox.Text), StringComparison.OrdinalIgnoreCase));
+				Args.FormatIndex = TypedIndex >= 0 ? TypedIndex : FormatBox.SelectedIndex;
 				Args.FilePath = Path.ChangeExtension(PathBox.Text, Args.FormatList[Args.FormatIndex][1]);
 				Args.UseBackup = Backup.Checked;
 				Args.BackupText = BackupBox.Text.Length == 0 ? null : BackupBox.Text;

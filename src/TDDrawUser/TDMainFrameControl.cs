@@ -86,9 +86,6 @@ namespace TDDrawUser
 		// <summary>適用のボタンを使うかです</summary>
 		public bool UseButtonApply;
 
-		// <summary>最小化のボタンを使うかです</summary>
-		public bool UseButtonMinimum;
-
 		// <summary>ツールの記号の画像です</summary>
 		public TDDrawImage ToolImage;
 
@@ -158,6 +155,13 @@ namespace TDDrawUser
 				MyMainImage = value;
 				MyMainImageLabel.Image = value.Bitmap;
 			}
+		}
+
+		// <summary>最小化のボタンを使うかを取得、設定します</summary>
+		public bool UseButtonMinimum
+		{
+			get { return MyMinimumButton.Available; }
+			set { MyMinimumButton.Available = value; }
 		}
 
 		// <summary>分割のコントロールの幅の割合を取得、設定します</summary>
@@ -250,6 +254,7 @@ namespace TDDrawUser
 			MyToolBar.ShowItemToolTips = true;
 			MyMainImageLabel = new ToolStripLabel();
 			MyMainImageLabel.Alignment = ToolStripItemAlignment.Right;
+			MyMainImageLabel.ImageScaling = ToolStripItemImageScaling.None;
 			MyToolBar.Items.Add(MyMainImageLabel);
 			ToolStripButton HelpButton = new ToolStripButton("?");
 			HelpButton.Alignment = ToolStripItemAlignment.Right;
@@ -257,7 +262,7 @@ namespace TDDrawUser
 			HelpButton.MouseDown += delegate { SendClick(true, TDWindowFieldType.Help); };
 			HelpButton.Click += delegate { SendClick(false, TDWindowFieldType.Help); };
 			MyToolBar.Items.Add(HelpButton);
-			MyMinimumButton = new ToolStripButton("_");
+			MyMinimumButton = new ToolStripButton("\u2212");
 			MyMinimumButton.Alignment = ToolStripItemAlignment.Right;
 			MyMinimumButton.ToolTipText = TDDrawControlLanguage.DrawControlText[TDDrawControlLanguage.WindowMinimize];
 			MyMinimumButton.Click += delegate { FindForm().WindowState = FormWindowState.Minimized; };
@@ -311,13 +316,6 @@ namespace TDDrawUser
 			UpdateSpliter();
 		}
 
-		// <summary>最小化のボタンを表示するかを決めます</summary>
-		protected override void OnCreateControl()
-		{
-			base.OnCreateControl();
-			MyMinimumButton.Visible = UseButtonMinimum;
-		}
-
 		// <summary>背景を描画します</summary>
 		protected override void OnPaint()
 		{
@@ -337,6 +335,7 @@ namespace TDDrawUser
 		private TDMainToolItem AddTool(bool Enabled, bool UseSelect, int ImageIndex, int ID, int GroupID, string Text, string TipText)
 		{
 			TDMainToolItem Item = new TDMainToolItem();
+			MyToolBar.ImageScalingSize = ToolImageSize;
 			Item.Button = new ToolStripButton(Text, GetToolImage(ImageIndex));
 			Item.Button.DisplayStyle = Text == null ? ToolStripItemDisplayStyle.Image : ToolStripItemDisplayStyle.ImageAndText;
 			Item.Button.ToolTipText = TipText;
