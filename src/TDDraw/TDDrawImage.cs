@@ -45,6 +45,15 @@ namespace TDDraw
 			}
 		}
 
+		// <summary>横に並んだ同じサイズの画像の Index 番目を切り出して返します</summary>
+		public Bitmap GetStripImage(int Index, Size Size)
+		{
+			Bitmap Image = new Bitmap(Size.Width, Size.Height);
+			using (Graphics Draw = Graphics.FromImage(Image))
+				Draw.DrawImage(MyBitmap, new Rectangle(Point.Empty, Size), new Rectangle(Index * Size.Width, 0, Size.Width, Size.Height), GraphicsUnit.Pixel);
+			return Image;
+		}
+
 		// <summary>指定の形式でエンコードした画像を返します</summary>
 		public byte[] ToArrayImage(ImageFormat Format)
 		{

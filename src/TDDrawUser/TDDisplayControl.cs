@@ -247,10 +247,7 @@ namespace TDDrawUser
 			TDButtonControl Button = new TDButtonControl();
 			Button.Index = Index;
 			Button.Size = new Size(SymbolSize.Width + 8, SymbolSize.Height + 8);
-			Bitmap Image = new Bitmap(SymbolSize.Width, SymbolSize.Height);
-			using (Graphics Draw = Graphics.FromImage(Image))
-				Draw.DrawImage(SymbolImage.Bitmap, new Rectangle(Point.Empty, SymbolSize), new Rectangle(ImageIndex * SymbolSize.Width, 0, SymbolSize.Width, SymbolSize.Height), GraphicsUnit.Pixel);
-			Button.Image = Image;
+			Button.Image = SymbolImage.GetStripImage(ImageIndex, SymbolSize);
 			Button.Click += delegate { Button_ClickEvent(Button); };
 			ButtonArray[Index] = Button;
 			AddLineControl(Space, Button, GetText(TipText, TipTextIndex));

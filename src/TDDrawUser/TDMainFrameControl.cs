@@ -322,21 +322,12 @@ namespace TDDrawUser
 			FillBackground((uint)SystemColors.Control.ToArgb());
 		}
 
-		// <summary>ツールの記号を画像から切り出します</summary>
-		private Image GetToolImage(int ImageIndex)
-		{
-			Bitmap Image = new Bitmap(ToolImageSize.Width, ToolImageSize.Height);
-			using (Graphics Draw = Graphics.FromImage(Image))
-				Draw.DrawImage(ToolImage.Bitmap, new Rectangle(0, 0, ToolImageSize.Width, ToolImageSize.Height), new Rectangle(ImageIndex * ToolImageSize.Width, 0, ToolImageSize.Width, ToolImageSize.Height), GraphicsUnit.Pixel);
-			return Image;
-		}
-
 		// <summary>ツールを追加します</summary>
 		private TDMainToolItem AddTool(bool Enabled, bool UseSelect, int ImageIndex, int ID, int GroupID, string Text, string TipText)
 		{
 			TDMainToolItem Item = new TDMainToolItem();
 			MyToolBar.ImageScalingSize = ToolImageSize;
-			Item.Button = new ToolStripButton(Text, GetToolImage(ImageIndex));
+			Item.Button = new ToolStripButton(Text, ToolImage.GetStripImage(ImageIndex, ToolImageSize));
 			Item.Button.DisplayStyle = Text == null ? ToolStripItemDisplayStyle.Image : ToolStripItemDisplayStyle.ImageAndText;
 			Item.Button.ToolTipText = TipText;
 			Item.Button.Enabled = Enabled;
