@@ -623,9 +623,11 @@ namespace TDDraw
 			return new string(Text.Where(Letter => Letter == '\n' || Char.IsControl(Letter) == false).ToArray());
 		}
 
-		// <summary>選択を置き換えて、キャレットのフォントと色の文字列を挿入します</summary>
+		// <summary>選択を置き換えて、キャレットのフォントと色の文字列を挿入します、文書が無ければ何もしません</summary>
 		private void ReplaceText(string Text)
 		{
+			if (CaretFontID < 0 || CaretColorID < 0)
+				return;
 			if (MyLetterList.Count - MySelectCount + Text.Length > LetterLengthMax)
 			{
 				AddFlags(TDDrawTextLetterFlags.ErrorLetterMax);
