@@ -104,6 +104,12 @@ namespace TDDraw
 		// <summary>マウスで選択しているかを取得します</summary>
 		public bool UseMouseSelect { get; private set; }
 
+		// <summary>空の文書を配置して作ります、インストールの前も大きさとキャレットは空の文字列と同じです</summary>
+		public TDDrawTextLetter()
+		{
+			UpdateLayout();
+		}
+
 		// <summary>文字を測り描画する書式を返します</summary>
 		private static StringFormat GetFormat()
 		{

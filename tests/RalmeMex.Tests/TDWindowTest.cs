@@ -59,5 +59,31 @@ namespace RalmeMex.Tests
 			Assert.Equal(1, Setting.GetByte("Alignment", 0, 3, 0));
 			Assert.Equal(!Markup, Setting.GetBoolean("ShowMarkup", Markup));
 		}
+
+		// <summary>保存された折り返し幅を使う設定でウィンドウを作れ、入力した文字列はその幅で折り返します</summary>
+		[Fact]
+		public void StoredTextWidthBuildsWindowAndWraps()
+		{
+			TDSetting Setting = TDSetting.GetModuleAlways("TDFontTextLetterWindow");
+			Setting.SetBoolean("UseTextWidth", true);
+			Setting.SetInt32("TextWidth", 300);
+			try
+			{
+				TDFontTextLetterWindow Window = new TDFontTextLetterWindow(false);
+				Window.WindowUser.Show();
+				Application.DoEvents();
+				RalmeMexControl Text = TestWindow.GetText(Window);
+				Text.InstallNew();
+				Text.TextLetter.InsertText("one two three four five six seven eight nine ten eleven twelve");
+				Assert.Equal(300, Text.TextLetter.TextWidth);
+				Assert.Equal(300, Text.TextLetter.DisplayWidth);
+				Assert.True(Text.TextLetter.DisplayHeight > Text.TextLetter.CaretHeight * 2);
+				Window.WindowUser.Close();
+			}
+			finally
+			{
+				Setting.SetBoolean("UseTextWidth", false);
+			}
+		}
 	}
 }
