@@ -974,7 +974,10 @@ namespace RalmeMex
 					FontArgs.AddFontRange(MyArgs.FontArgs.FontDictionary);
 				FontArgs.Font = FontItem.Font;
 				if (TDFontWindow.ShowDialog(FontArgs) == false)
+				{
+					MyTimer.Enabled = true;
 					return;
+				}
 
 				AddFont(FontArgs.Font);
 			}
@@ -994,7 +997,10 @@ namespace RalmeMex
 					ColorArgs.AddColorRange(MyArgs.ColorArgs.ColorDictionary);
 				ColorArgs.Color = ColorItem.Color;
 				if (TDColorWindow.ShowDialog(ColorArgs) == false)
+				{
+					MyTimer.Enabled = true;
 					return;
+				}
 
 				AddColor(ColorArgs.Color);
 			}
@@ -1498,6 +1504,8 @@ namespace RalmeMex
 			public void Close()
 			{
 				MyTimer.Enabled = false;
+				MyTimer.Dispose();
+				MyBeamCursor.Dispose();
 			}
 	}
 }

@@ -245,7 +245,7 @@ namespace RalmeMex
 			}
 
 			long Position = Reader.Position;
-			long EndPosition = Position + ((long)LetterMemorySize * 11);
+			long EndPosition = Position + ((long)LetterMemorySize * 5);
 			if (EndPosition != Reader.Size)
 			{
 				return SetError(Error_Read);

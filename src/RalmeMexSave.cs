@@ -131,7 +131,7 @@ namespace RalmeMex
 			}
 			if (TextMemory.MemorySize == 0)
 			{
-				return false;
+				return SetError(Error_Save);
 			}
 			return Writer.SetMemory(TextMemory.Memory, 0, TextMemory.MemorySize) || SetError(Error_Save);
 		}
@@ -260,7 +260,7 @@ namespace RalmeMex
 
 			if (Writer.HasError == true)
 			{
-				SetError(Error_Save);
+				return SetError(Error_Save);
 			}
 			return true;
 		}
@@ -348,7 +348,7 @@ namespace RalmeMex
 			Writer.SetMemory(TextMemory.Memory, 0, TextMemory.MemorySize);
 			if (Writer.HasError == true)
 			{
-				SetError(Error_Save);
+				return SetError(Error_Save);
 			}
 			return true;
 		}
@@ -463,7 +463,7 @@ namespace RalmeMex
 
 			if (Writer.HasError == true)
 			{
-				SetError(Error_Save);
+				return SetError(Error_Save);
 			}
 			return true;
 		}

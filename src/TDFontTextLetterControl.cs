@@ -639,7 +639,12 @@ namespace RalmeMex
             MyTimer.Enabled = false;
 
             // 선택 복사
-            CopyText();
+            if (!CopyText())
+            {
+                SystemSounds.Exclamation.Play();
+                MyTimer.Enabled = true;
+                return;
+            }
 
             // 선택 지우기
             RestoreRemoveText(MyDrawFontLetter.SelectIndex, MyDrawFontLetter.SelectCount);

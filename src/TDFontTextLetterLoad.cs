@@ -329,6 +329,7 @@ namespace RalmeMex
       if (fontTextLetterLoad.Reader.Size == 0L)
       {
         fontTextLetterLoad.Error = 2;
+        fontTextLetterLoad.Reader.Close();
         return fontTextLetterLoad;
       }
       if (!fontTextLetterLoad.LoadTextFormat())

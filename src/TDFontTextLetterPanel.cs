@@ -104,10 +104,12 @@ namespace RalmeMex
       SetValueEnabled(false, Value_Separator, MyTextControl.UseSeparator, MyTextControl.Separator.ToString());
       SetValueEnabled(false, Value_Width, MyTextControl.UseTextWidth, MyTextControl.TextWidth);
 
-      // Find and Delete stay disabled until a caret row is selected, because both act on the
-      // selected row.
+      // Edit stays disabled until the list is filled, and Find and Delete until a caret row is
+      // selected, because all three act on the selected row.
+      SetButtonEnabled(false, Button_FontEdit, false);
       SetButtonEnabled(false, Button_FontDelete, false);
       SetButtonEnabled(false, Button_FontFind, false);
+      SetButtonEnabled(false, Button_ColorEdit, false);
       SetButtonEnabled(false, Button_ColorDelete, false);
       SetButtonEnabled(false, Button_ColorFind, false);
     }

@@ -205,7 +205,7 @@ namespace RalmeMex
       this.FontLetter.ResetSort(FontIndexArray, ColorIndexArray);
       this.FontLetter.ReleaseIndexMemory();
       if (this.Writer.HasError)
-        this.SetError(3);
+        return this.SetError(3);
       return true;
     }
 

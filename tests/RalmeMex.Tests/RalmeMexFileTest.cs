@@ -128,7 +128,6 @@ namespace RalmeMex.Tests
 				Writer.Write(Encoding.Unicode.GetBytes(Letters));
 				foreach (char Letter in Letters)
 					Writer.Write(new byte[] { 0, 0, (byte)(Letter == 'b' ? 1 : 0) });
-				Writer.Write(new byte[Letters.Length * 6]);
 			}
 			RalmeMexControl Text = TestWindow.CreateText();
 			RalmeMexLoad Load = Text.LoadFile(FormatPath);
@@ -204,7 +203,7 @@ namespace RalmeMex.Tests
 				Writer.Write((byte)1);
 				Writer.Write(0xFF000000);
 				Writer.Write(Encoding.Unicode.GetBytes("a"));
-				Writer.Write(new byte[3 + 6]);
+				Writer.Write(new byte[3]);
 			}
 			RalmeMexLoad Load = Text.LoadFile(FilePath);
 			Assert.Equal(RalmeMexLoad.Error_Font, Load.Error);

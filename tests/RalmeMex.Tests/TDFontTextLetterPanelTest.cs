@@ -56,17 +56,23 @@ namespace RalmeMex.Tests
 			Assert.Equal(300, Text.TextLetter.TextWidth);
 		}
 
-		// <summary>最後のフォントは削除のボタンでも残ります</summary>
+		// <summary>文書の無い間の編集のボタンは何もせず、最後のフォントは削除のボタンでも残ります</summary>
 		[Fact]
 		public void DeleteKeepsLastFont()
 		{
 			TDFontTextLetterWindow Window = new TDFontTextLetterWindow(false);
+			Window.WindowUser.Show();
+			Application.DoEvents();
 			RalmeMexControl Text = TestWindow.GetText(Window);
-			Text.InstallNew();
 			TDFontTextLetterPanel Panel = TestWindow.GetPanel(Window);
+			Panel.ButtonArray[1].PerformClick();
+			Panel.ButtonArray[4].PerformClick();
+			Text.InstallNew();
+			Assert.True(Panel.ButtonArray[1].Enabled);
 			Assert.True(Panel.ButtonArray[2].Enabled);
 			Panel.ButtonArray[2].PerformClick();
 			Assert.Equal(1, Text.TextLetter.FontCount);
+			Window.WindowUser.Close();
 		}
 	}
 }
