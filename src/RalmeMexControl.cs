@@ -24,7 +24,7 @@ namespace RalmeMex
 		public delegate void ClipboardHandle(bool Select);
 
 		// <summary>後退キーの文字です</summary>
-		private const char KeyDel = (char)8;
+		private const char KeyBack = (char)8;
 		// <summary>改行キーの文字です</summary>
 		private const char KeyEnter = (char)13;
 
@@ -302,7 +302,7 @@ namespace RalmeMex
 				MyTextLetter.DisplayFactor = MyDisplayFactor;
 				MyTextLetter.MessageSecond = 90;
 
-				MyDefaultFont = new TDDrawFont(TDDrawFont.MenuFont.Name, (float)TDGlobalSetting.ZoomInt32(20), FontStyle.Regular, GraphicsUnit.Pixel);
+				MyDefaultFont = new TDDrawFont(TDDrawFont.MenuFont.Name, TDGlobalSetting.ZoomInt32(20), FontStyle.Regular, GraphicsUnit.Pixel);
 			}
 
 			// <summary>点滅カーソルの動作をインストールします</summary>
@@ -440,10 +440,10 @@ namespace RalmeMex
 					{
 						string Name = DataRead.ReadString();
 						FontStyle Style = (FontStyle)DataRead.ReadByte();
-						GraphicsUnit Uint = (GraphicsUnit)DataRead.ReadByte();
+						GraphicsUnit Unit = (GraphicsUnit)DataRead.ReadByte();
 						float Size = DataRead.ReadSingle();
 						FontConvert[DataRead.ReadByte()] = (byte)FontLoop;
-						FontArray[FontLoop] = new TDDrawFont(Name, Size, Style, Uint);
+						FontArray[FontLoop] = new TDDrawFont(Name, Size, Style, Unit);
 					}
 
 					int ColorCount = DataRead.ReadInt32();
@@ -595,7 +595,7 @@ namespace RalmeMex
 					return;
 
 				MyScroll.AutoStop();
-				MyTextLetter.MouseUp(MyDevice.FocusControl == this ? false : true, MyMouseLocation.X + MyScroll.PosX - MyTextLocation.X, MyMouseLocation.Y + MyScroll.PosY - MyTextLocation.Y);
+				MyTextLetter.MouseUp(MyDevice.FocusControl != this, MyMouseLocation.X + MyScroll.PosX - MyTextLocation.X, MyMouseLocation.Y + MyScroll.PosY - MyTextLocation.Y);
 				MyDevice.FocusControl = this;
 				MyTextLetter.ShowCaret = true;
 				if (UpdateEvent != null && MyTextLetter.HasFlags == true)
@@ -718,7 +718,7 @@ namespace RalmeMex
 				char Letter = Args.KeyChar;
 				switch (Letter)
 				{
-					case KeyDel: MyTextLetter.SetCaretKey(TDDrawTextLetterCaretKey.DeleteBackward); break;
+					case KeyBack: MyTextLetter.SetCaretKey(TDDrawTextLetterCaretKey.DeleteBackward); break;
 					case KeyEnter: MyTextLetter.SetCaretKey(TDDrawTextLetterCaretKey.InsertNewLine); break;
 					default: MyTextLetter.InsertLetter(Letter); break;
 				}
@@ -778,7 +778,7 @@ namespace RalmeMex
 			public RalmeMexLoad LoadFile(string FilePath)
 			{
 				RalmeMexLoad Load = RalmeMexLoad.Load(FilePath);
-				if (Load.HasError != false)
+				if (Load.HasError == true)
 					return Load;
 
 				//初期設定
@@ -799,17 +799,17 @@ namespace RalmeMex
 				{
 					if (Load.Memory.FontArray.Length > MyFontCountMax)
 					{
-						Load.Error = 8;
+						Load.Error = RalmeMexLoad.Error_FontMax;
 						return Load;
 					}
 					if (Load.Memory.ColorArray.Length > MyColorCountMax)
 					{
-						Load.Error = 9;
+						Load.Error = RalmeMexLoad.Error_ColorMax;
 						return Load;
 					}
 					if (Load.Memory.LetterCount > MyLetterCountMax)
 					{
-						Load.Error = 10;
+						Load.Error = RalmeMexLoad.Error_LetterMax;
 						return Load;
 					}
 					InstallMemory(Load.Memory);
@@ -818,7 +818,7 @@ namespace RalmeMex
 				{
 					if (Load.Text.Length > MyLetterCountMax)
 					{
-						Load.Error = 10;
+						Load.Error = RalmeMexLoad.Error_LetterMax;
 						return Load;
 					}
 					InstallText(Load.Text);
@@ -1484,8 +1484,7 @@ namespace RalmeMex
 				if (PreviewImage == null)
 					return null;
 
-				byte[] Data = PreviewImage.ToArrayImage(ImageFormat.Png);
-				return Data;
+				return PreviewImage.ToArrayImage(ImageFormat.Png);
 			}
 
 			// <summary>文字列をクリア</summary>

@@ -31,7 +31,7 @@ namespace RalmeMex
         public event NewHandle NewFontEvent;
         public event NewHandle NewColorEvent;
 
-        const char KeyDel = (char)8;
+        const char KeyBack = (char)8;
         const char KeyEnter = (char)13;
 
         uint MyBackColor;
@@ -1088,7 +1088,7 @@ namespace RalmeMex
             char Letter = Args.KeyChar;
             switch (Letter)
             {
-                case KeyDel:
+                case KeyBack:
                     // Backspace removes the letter at the caret. A caret on a line break removes
                     // two letters, starting one earlier, which is treated as the two-character
                     // line break. Selected is reused so the removal events below also fire.
