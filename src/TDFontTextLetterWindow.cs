@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using TDDraw;
 using TDDrawUser;
-using RalmeMex;
 
 namespace RalmeMex
 {
@@ -26,9 +25,7 @@ namespace RalmeMex
         private TDFontTextLetterPanel MyPanel;
 
         /// <summary>
-        /// These values serve as image indices and tool IDs. Several are also passed as plain
-        /// indices into MyLanguage and compared as window field types, so renumbering one also
-        /// changes tooltip text and click handling.
+        /// These values serve as image indices and tool IDs.
         /// </summary>
         const int Symbol_Select = 0;
         const int Symbol_Remove = 1;
@@ -112,9 +109,9 @@ namespace RalmeMex
 
             MySaveArgs = new TDThumbnailSaveArgs();
             MySaveArgs.UpdateEvent += new TDThumbnailSaveArgs.UpdateHandle(SaveArgs_UpdateEvent);
-            MySaveArgs.AddFormat("Simple Text", ".txt", MyLanguage[1]);
-            MySaveArgs.AddFormat("Two Dimensional Format Text", ".tdft", MyLanguage[2]);
-            MySaveArgs.AddFormat("Two Dimensional Compress Text", ".tdct", MyLanguage[3]);
+            MySaveArgs.AddFormat("Simple Text", ".txt", MyLanguage[RalmeMexLanguage.TextWriterWindowFileTextInfo]);
+            MySaveArgs.AddFormat("Two Dimensional Format Text", ".tdft", MyLanguage[RalmeMexLanguage.TextWriterWindowFileFormatInfo]);
+            MySaveArgs.AddFormat("Two Dimensional Compress Text", ".tdct", MyLanguage[RalmeMexLanguage.TextWriterWindowFileCompressInfo]);
             MySaveArgs.Install(false, true, MySetting.GetBoolean("BackupSelect", true), MySetting.GetString("BackupText", null),
                 TDThumbnailSaveDefault.None, null, 0, MyFilePath);
 
@@ -149,8 +146,8 @@ namespace RalmeMex
 
             if (UseDialog)
             {
-                MyMainControl.AddToolImageTextButton(true, false, Symbol_Apply, Symbol_Apply, MyLanguage[Symbol_Edit],
-                    0xFFD45714u, MyLanguage[19]);
+                MyMainControl.AddToolImageTextButton(true, false, Symbol_Apply, Symbol_Apply, MyLanguage[RalmeMexLanguage.TextWriterWindowToolApply],
+                    0xFFD45714u, MyLanguage[RalmeMexLanguage.TextWriterWindowToolTipApply]);
                 MyMainControl.AddToolEmpty();
             }
             else
@@ -159,28 +156,28 @@ namespace RalmeMex
                     RalmeMex.Properties.Resources.ImageSoftwareLarge, 120, 29);
                 MyMainControl.MainImageMode = TDDrawMode.Center;
                 MyMainControl.InfoArgs.AddProgramInfo("RalmeMex", "2f59b2db-5169-4d28-83b4-2222da4eaf66");
-                MyMainControl.InfoArgs.AddFileExtension("Two Dimensional Format Text", ".tdft", MyLanguage[2]);
-                MyMainControl.InfoArgs.AddFileExtension("Two Dimensional Compress Text", ".tdct", MyLanguage[3]);
+                MyMainControl.InfoArgs.AddFileExtension("Two Dimensional Format Text", ".tdft", MyLanguage[RalmeMexLanguage.TextWriterWindowFileFormatInfo]);
+                MyMainControl.InfoArgs.AddFileExtension("Two Dimensional Compress Text", ".tdct", MyLanguage[RalmeMexLanguage.TextWriterWindowFileCompressInfo]);
             }
-            MyMainControl.AddToolImageButton(true, false, Symbol_Empty, Symbol_Empty, MyLanguage[4]);
-            MyMainControl.AddToolImageButton(true, false, Symbol_Open, Symbol_Open, MyLanguage[5]);
-            MyMainControl.AddToolImageButton(true, false, Symbol_Save, Symbol_Save, MyLanguage[6]);
+            MyMainControl.AddToolImageButton(true, false, Symbol_Empty, Symbol_Empty, MyLanguage[RalmeMexLanguage.TextWriterWindowToolTipEmpty]);
+            MyMainControl.AddToolImageButton(true, false, Symbol_Open, Symbol_Open, MyLanguage[RalmeMexLanguage.TextWriterWindowToolTipOpen]);
+            MyMainControl.AddToolImageButton(true, false, Symbol_Save, Symbol_Save, MyLanguage[RalmeMexLanguage.TextWriterWindowToolTipSave]);
             // Buttons added with the second flag true are the toggles whose Select state is read:
             // Preview, Markup and SelectAll.
-            MyToolPreview = MyMainControl.AddToolImageButton(true, true, Symbol_Preview, Symbol_Preview, MyLanguage[7]);
+            MyToolPreview = MyMainControl.AddToolImageButton(true, true, Symbol_Preview, Symbol_Preview, MyLanguage[RalmeMexLanguage.TextWriterWindowToolTipPreview]);
             MyMainControl.AddToolEmpty();
-            MyToolMarkup = MyMainControl.AddToolImageButton(true, true, Symbol_Markup, Symbol_Markup, MyLanguage[8]);
-            MyToolSelectAll = MyMainControl.AddToolImageButton(true, true, Symbol_SelectAll, Symbol_SelectAll, MyLanguage[9]);
-            MyToolCopy = MyMainControl.AddToolImageButton(true, false, Symbol_Copy, Symbol_Copy, MyLanguage[Symbol_Copy]);
-            MyToolInsert = MyMainControl.AddToolImageButton(true, false, Symbol_Insert, Symbol_Insert, MyLanguage[Symbol_Insert]);
+            MyToolMarkup = MyMainControl.AddToolImageButton(true, true, Symbol_Markup, Symbol_Markup, MyLanguage[RalmeMexLanguage.TextWriterWindowToolTipMarkup]);
+            MyToolSelectAll = MyMainControl.AddToolImageButton(true, true, Symbol_SelectAll, Symbol_SelectAll, MyLanguage[RalmeMexLanguage.TextWriterWindowToolTipSelectAll]);
+            MyToolCopy = MyMainControl.AddToolImageButton(true, false, Symbol_Copy, Symbol_Copy, MyLanguage[RalmeMexLanguage.TextWriterWindowToolTipCopy]);
+            MyToolInsert = MyMainControl.AddToolImageButton(true, false, Symbol_Insert, Symbol_Insert, MyLanguage[RalmeMexLanguage.TextWriterWindowToolTipInsert]);
             MyMainControl.AddToolEmpty();
-            MyMainControl.AddToolImageGroupButton(Symbol_AlignmentLeft, Symbol_AlignmentLeft, GroupID_Alignment, MyLanguage[Symbol_RestoreBackward]);
-            MyMainControl.AddToolImageGroupButton(Symbol_AlignmentCenter, Symbol_AlignmentCenter, GroupID_Alignment, MyLanguage[Symbol_RestoreForward]);
-            MyMainControl.AddToolImageGroupButton(Symbol_AlignmentRight, Symbol_AlignmentRight, GroupID_Alignment, MyLanguage[Symbol_Markup]);
-            MyMainControl.AddToolImageGroupButton(Symbol_AlignmentJustified, Symbol_AlignmentJustified, GroupID_Alignment, MyLanguage[Symbol_SelectAll]);
+            MyMainControl.AddToolImageGroupButton(Symbol_AlignmentLeft, Symbol_AlignmentLeft, GroupID_Alignment, MyLanguage[RalmeMexLanguage.TextWriterWindowToolTipAlignmentLeft]);
+            MyMainControl.AddToolImageGroupButton(Symbol_AlignmentCenter, Symbol_AlignmentCenter, GroupID_Alignment, MyLanguage[RalmeMexLanguage.TextWriterWindowToolTipAlignmentCenter]);
+            MyMainControl.AddToolImageGroupButton(Symbol_AlignmentRight, Symbol_AlignmentRight, GroupID_Alignment, MyLanguage[RalmeMexLanguage.TextWriterWindowToolTipAlignmentRight]);
+            MyMainControl.AddToolImageGroupButton(Symbol_AlignmentJustified, Symbol_AlignmentJustified, GroupID_Alignment, MyLanguage[RalmeMexLanguage.TextWriterWindowToolTipAlignmentJustified]);
             MyMainControl.AddToolEmpty();
-            MyToolRestoreBackward = MyMainControl.AddToolImageButton(true, false, Symbol_RestoreBackward, Symbol_RestoreBackward, MyLanguage[Symbol_Preview]);
-            MyToolRestoreForward = MyMainControl.AddToolImageButton(true, false, Symbol_RestoreForward, Symbol_RestoreForward, MyLanguage[Symbol_Apply]);
+            MyToolRestoreBackward = MyMainControl.AddToolImageButton(true, false, Symbol_RestoreBackward, Symbol_RestoreBackward, MyLanguage[RalmeMexLanguage.TextWriterWindowToolTipRestoreBackward]);
+            MyToolRestoreForward = MyMainControl.AddToolImageButton(true, false, Symbol_RestoreForward, Symbol_RestoreForward, MyLanguage[RalmeMexLanguage.TextWriterWindowToolTipRestoreForward]);
 
             // InstallText reads the markup and preview selection from these buttons, so they must
             // exist and be set before it runs.
@@ -194,11 +191,12 @@ namespace RalmeMex
             MyWindowMinimumSize = MyMainControl.MinimumSize;
             // Default window size is the minimum size enlarged by this padding. It is used when no
             // size is stored.
-            Size b = TDWindowUser.GetReferenceWindowSize(new Padding(150, 50, 150, 50), MyWindowMinimumSize);
-            // The stored value is kept between the minimum width and 16000, falling back to b.
-            int w = MySetting.GetInt32("WindowWidth", MyWindowMinimumSize.Width, 16000, b.Width);
-            int h = MySetting.GetInt32("WindowHeight", MyWindowMinimumSize.Height, 16000, b.Height);
-            MyWindowSize = new Size(w, h);
+            Size DefaultSize = TDWindowUser.GetReferenceWindowSize(new Padding(150, 50, 150, 50), MyWindowMinimumSize);
+            // The stored value is kept between the minimum width and 16000, falling back to
+            // DefaultSize.
+            int WindowWidth = MySetting.GetInt32("WindowWidth", MyWindowMinimumSize.Width, 16000, DefaultSize.Width);
+            int WindowHeight = MySetting.GetInt32("WindowHeight", MyWindowMinimumSize.Height, 16000, DefaultSize.Height);
+            MyWindowSize = new Size(WindowWidth, WindowHeight);
             MyWindowSize = TDWindowUser.GetReferenceWindowSize(MyWindowSize, MyWindowMinimumSize, 50);
 
             // The text control comes first because the panel is built on it and on its letter. The
@@ -365,39 +363,39 @@ namespace RalmeMex
             }
             // After a load, the undo, redo, select and copy tools are set from the loaded letter's
             // state.
-            RalmeMexLoad V = MyTextControl.LoadFile(MyFilePath);
+            RalmeMexLoad Load = MyTextControl.LoadFile(MyFilePath);
             MyToolRestoreBackward.Enabled = MyTextLetter.CanRestoreBackward;
             MyToolRestoreForward.Enabled = MyTextLetter.CanRestoreForward;
             MyToolSelectAll.Select = MyTextLetter.ShowSelect;
             MyToolCopy.Enabled = MyTextLetter.ShowSelect;
-            InstallAlignment(V.Alignment);
+            InstallAlignment(Load.Alignment);
             MyPanel.UpdateControl();
             MyMainControl.DrawControl();
 
-            // Codes 1, 8, 9 and 10 are information only, and the text stays loaded. Codes 2 to 5
-            // and 7 are errors, with 5 and 7 sharing one message. 0 is success, and any other code
-            // gets the generic error.
-            switch (V.Error)
+            // The font and limit codes are information only, and the text stays loaded. Open, no
+            // text, read, version and format are errors, with version and format sharing one
+            // message. Error_Nothing is success, and any other code gets the generic error.
+            switch (Load.Error)
             {
-                case 1: TDMessageLineWindow.ShowInformation(MyLanguage[49], V.FontName); break;
-                case 2: TDMessageLineWindow.ShowError(MyLanguage[45], MyFilePath); break;
-                case 3: TDMessageLineWindow.ShowError(MyLanguage[46], MyFilePath); break;
-                case 4: TDMessageLineWindow.ShowError(MyLanguage[47], MyFilePath); break;
-                case 5: TDMessageLineWindow.ShowError(MyLanguage[48], MyFilePath); break;
-                case 7: TDMessageLineWindow.ShowError(MyLanguage[48], MyFilePath); break;
-                case 8: TDMessageLineWindow.ShowInformation(MyLanguage[51], MyTextControl.FontCountMax.ToString()); break;
-                case 9: TDMessageLineWindow.ShowInformation(MyLanguage[52], MyTextControl.ColorCountMax.ToString()); break;
-                case 10: TDMessageLineWindow.ShowInformation(MyLanguage[53], MyTextControl.LetterCountMax.ToString()); break;
-                case 0: break;
-                default: TDMessageLineWindow.ShowError(MyLanguage[50], MyFilePath); break;
+                case RalmeMexLoad.Error_Font: TDMessageLineWindow.ShowInformation(MyLanguage[RalmeMexLanguage.TextWriterWindowFileReadErrorFont], Load.FontName); break;
+                case RalmeMexLoad.Error_Open: TDMessageLineWindow.ShowError(MyLanguage[RalmeMexLanguage.TextWriterWindowFileReadErrorOpen], MyFilePath); break;
+                case RalmeMexLoad.Error_NoText: TDMessageLineWindow.ShowError(MyLanguage[RalmeMexLanguage.TextWriterWindowFileReadErrorNoText], MyFilePath); break;
+                case RalmeMexLoad.Error_Read: TDMessageLineWindow.ShowError(MyLanguage[RalmeMexLanguage.TextWriterWindowFileReadErrorRead], MyFilePath); break;
+                case RalmeMexLoad.Error_Version: TDMessageLineWindow.ShowError(MyLanguage[RalmeMexLanguage.TextWriterWindowFileReadErrorVersion], MyFilePath); break;
+                case RalmeMexLoad.Error_Format: TDMessageLineWindow.ShowError(MyLanguage[RalmeMexLanguage.TextWriterWindowFileReadErrorVersion], MyFilePath); break;
+                case RalmeMexLoad.Error_FontMax: TDMessageLineWindow.ShowInformation(MyLanguage[RalmeMexLanguage.TextWriterWindowFileReadErrorFontMax], MyTextControl.FontCountMax.ToString()); break;
+                case RalmeMexLoad.Error_ColorMax: TDMessageLineWindow.ShowInformation(MyLanguage[RalmeMexLanguage.TextWriterWindowFileReadErrorColorMax], MyTextControl.ColorCountMax.ToString()); break;
+                case RalmeMexLoad.Error_LetterMax: TDMessageLineWindow.ShowInformation(MyLanguage[RalmeMexLanguage.TextWriterWindowFileReadErrorLetterMax], MyTextControl.LetterCountMax.ToString()); break;
+                case RalmeMexLoad.Error_Nothing: break;
+                default: TDMessageLineWindow.ShowError(MyLanguage[RalmeMexLanguage.TextWriterWindowFileReadErrorFormat], MyFilePath); break;
             }
             // Shown in addition to any load message whenever the file's factor differs from the
             // editor's.
-            if (V.DocumentFactor != MyTextControl.DocumentFactor)
+            if (Load.DocumentFactor != MyTextControl.DocumentFactor)
             {
                 // The "#.#" format drops trailing zeros and a leading zero: 1.5 shows as "1.5",
                 // 2.0 as "2" and 0.5 as ".5".
-                TDMessageLineWindow.ShowInformation(MyLanguage[54], MyTextControl.DocumentFactor.ToString("#.#"));
+                TDMessageLineWindow.ShowInformation(MyLanguage[RalmeMexLanguage.TextWriterWindowFileReadErrorDocumentFactor], MyTextControl.DocumentFactor.ToString("#.#"));
             }
         }
         private void ToolSave()
@@ -420,13 +418,14 @@ namespace RalmeMex
             MyFilePath = MySaveArgs.FilePath;
 
             TDDrawTextLetterMemory Memory = null;
-            // Indices follow the AddFormat order in the constructor: 0 is .txt, 1 is .tdft and 2
-            // is .tdct. Reordering those calls changes which memory is written for each format.
+            // Indices follow the AddFormat order in the constructor: .txt, .tdft and .tdct, the
+            // save types in their order. Reordering those calls changes which memory is written
+            // for each format.
             switch (MySaveArgs.FormatIndex)
             {
-                case 0: Memory = MyTextLetter.GetMemoryLetter(); break;
-                case 1: Memory = MyTextLetter.GetMemory(false); break;
-                case 2: Memory = MyTextLetter.GetMemoryCompress(); break;
+                case RalmeMexSave.Type_Text: Memory = MyTextLetter.GetMemoryLetter(); break;
+                case RalmeMexSave.Type_TextFormat: Memory = MyTextLetter.GetMemory(false); break;
+                case RalmeMexSave.Type_TextCompress: Memory = MyTextLetter.GetMemoryCompress(); break;
             }
             if (MySaveText.Save(MyFilePath, MySaveArgs.FormatIndex, Memory))
             {
@@ -435,8 +434,8 @@ namespace RalmeMex
             }
             switch (MySaveText.Error)
             {
-                case 2: TDMessageLineWindow.ShowError(MyLanguage[43], MyFilePath); break;
-                default: TDMessageLineWindow.ShowError(MyLanguage[44], MyFilePath); break;
+                case RalmeMexSave.Error_Create: TDMessageLineWindow.ShowError(MyLanguage[RalmeMexLanguage.TextWriterWindowFileSaveErrorCreate], MyFilePath); break;
+                default: TDMessageLineWindow.ShowError(MyLanguage[RalmeMexLanguage.TextWriterWindowFileSaveErrorWrite], MyFilePath); break;
             }
             MySaveText = null;
         }
@@ -484,15 +483,14 @@ namespace RalmeMex
         {
             // Buttons act on release only.
             if (Down) return;
-            // Field types are matched by the numeric values of the symbol constants. 17 opens
-            // help, and 13 saves settings and detaches the text as ToolApply does, but leaves
-            // DialogResult unset.
-            if (FieldType == (TDWindowFieldType)Symbol_Apply)
+            // Help opens the help file, and Close saves settings and detaches the text as ToolApply
+            // does, but leaves DialogResult unset.
+            if (FieldType == TDWindowFieldType.Help)
             {
                 TDHelpReaderWindow.ShowDialog("TextWriter", "TextWriter.tdhr", null);
                 return;
             }
-            if (FieldType == (TDWindowFieldType)Symbol_RestoreForward)
+            if (FieldType == TDWindowFieldType.Close)
             {
                 InstallSetting();
                 MyTextControl.Clear();
@@ -566,23 +564,23 @@ namespace RalmeMex
             {
                 if (MyTextLetter.IsErrorFontMax)
                 {
-                    TDMessageLineWindow.ShowError(MyLanguage[55], MyTextLetter.FontCountMax.ToString());
+                    TDMessageLineWindow.ShowError(MyLanguage[RalmeMexLanguage.TextWriterWindowErrorFontMax], MyTextLetter.FontCountMax.ToString());
                 }
                 if (MyTextLetter.IsErrorColorMax)
                 {
-                    TDMessageLineWindow.ShowError(MyLanguage[56], MyTextLetter.ColorCountMax.ToString());
+                    TDMessageLineWindow.ShowError(MyLanguage[RalmeMexLanguage.TextWriterWindowErrorColorMax], MyTextLetter.ColorCountMax.ToString());
                 }
                 if (MyTextLetter.IsErrorLetterMax)
                 {
-                    TDMessageLineWindow.ShowError(MyLanguage[57], MyTextLetter.LetterLengthMax.ToString());
+                    TDMessageLineWindow.ShowError(MyLanguage[RalmeMexLanguage.TextWriterWindowErrorLetterMax], MyTextLetter.LetterLengthMax.ToString());
                 }
                 if (MyTextLetter.IsErrorMemory)
                 {
-                    TDMessageLineWindow.ShowError(MyLanguage[58], null);
+                    TDMessageLineWindow.ShowError(MyLanguage[RalmeMexLanguage.TextWriterWindowErrorMemory], null);
                 }
                 if (MyTextLetter.IsErrorSystem)
                 {
-                    TDMessageLineWindow.ShowError(MyLanguage[59], null);
+                    TDMessageLineWindow.ShowError(MyLanguage[RalmeMexLanguage.TextWriterWindowErrorSystem], null);
                 }
             }
         }
@@ -683,9 +681,9 @@ namespace RalmeMex
                 Window.Show();
                 return;
             }
-            TDFontTextLetterWindow Window2 = new TDFontTextLetterWindow(false);
-            Window2.Install(Command);
-            Application.Run(Window2.MyWindow);
+            TDFontTextLetterWindow LetterWindow = new TDFontTextLetterWindow(false);
+            LetterWindow.Install(Command);
+            Application.Run(LetterWindow.MyWindow);
 
             // Reached once the window closes, so global values are saved only on this path.
             TDGlobalSetting.SaveValues();
