@@ -77,8 +77,7 @@ namespace RalmeMex
       MyTextControl = TextControl;
       MyTextControl.UpdateEvent += new RalmeMexControl.UpdateHandle(Text_UpdateEvent);
 
-      // Symbol_Copy is 10, so the padding before zoom is 10, 5, 10, 5.
-      ControlPadding = TDGlobalSetting.ZoomPadding(Symbol_Copy, 5, Symbol_Copy, 5);
+      ControlPadding = TDGlobalSetting.ZoomPadding(10, 5, 10, 5);
       Padding = TDGlobalSetting.ZoomPadding(0, 5, 5, 0);
 
       SymbolImage = TDGlobalSetting.ZoomImage(Properties.Resources.ImageTextWriterWindowSmall, Properties.Resources.ImageTextWriterWindowMiddle, Properties.Resources.ImageTextWriterWindowLarge, 20, 20);
@@ -116,42 +115,41 @@ namespace RalmeMex
 
     private void InstallPanel()
     {
-      int Timing = TDGlobalSetting.ZoomInt32(5);
-      int Timing2 = TDGlobalSetting.ZoomInt32(5);
+      int GroupSpace = TDGlobalSetting.ZoomInt32(5);
+      int ButtonSpace = TDGlobalSetting.ZoomInt32(5);
 
-      AddGroup(false, Group_Separator, null, null, 20, -1);
+      AddGroup(false, Group_Separator, null, null, RalmeMexLanguage.TextWriterWindowGroupSeparator, -1);
       AddLine(0);
-      AddCheckedLine(0, 0, null, null, 24, 25);
-      AddValueTextLine(false, false, 0, 0, "W", 1);
+      AddCheckedLine(0, Checked_Separator, null, null, RalmeMexLanguage.TextWriterWindowCheckedSeparator, RalmeMexLanguage.TextWriterWindowCheckedTipSeparator);
+      AddValueTextLine(false, false, 0, Value_Separator, "W", 1);
       AddLineEnd(false, true);
-      AddGroupEnd(Timing);
+      AddGroupEnd(GroupSpace);
 
-      AddGroup(false, Group_Font, null, null, 21, -1);
+      AddGroup(false, Group_Font, null, null, RalmeMexLanguage.TextWriterWindowGroupFont, -1);
       AddLine(0);
-      AddButtonImageLine(0, Button_FontFind, Symbol_Find, null, 28);
-      AddButtonImageLine(Timing2, Button_FontEdit, Symbol_Edit, null, 29);
-      AddButtonImageLine(0, Button_FontDelete, Symbol_Remove, null, 30);
+      AddButtonImageLine(0, Button_FontFind, Symbol_Find, null, RalmeMexLanguage.TextWriterWindowButtonFontFind);
+      AddButtonImageLine(ButtonSpace, Button_FontEdit, Symbol_Edit, null, RalmeMexLanguage.TextWriterWindowButtonFontEdit);
+      AddButtonImageLine(0, Button_FontDelete, Symbol_Remove, null, RalmeMexLanguage.TextWriterWindowButtonFontDelete);
       AddLineEnd(false, true);
-      // The height is the header plus RowHeight × (ColumnFont_Italic + 1), so five rows are
-      // visible. The colour list below also shows five.
-      AddControlCenter(true, true, true, false, false, 0, 0, -Timing, MyFontColumn, new Size(0, MyFontColumn.ColumnHeight + (MyFontColumn.RowHeight * ((int)ColumnFont_Italic + 1))));
-      AddGroupCenterEnd(false, false, Timing);
+      // The height is the header plus five rows. The colour list below also shows five.
+      AddControlCenter(true, true, true, false, false, 0, 0, -GroupSpace, MyFontColumn, new Size(0, MyFontColumn.ColumnHeight + (MyFontColumn.RowHeight * 5)));
+      AddGroupCenterEnd(false, false, GroupSpace);
 
-      AddGroupCenter(false, Group_TextWidth, null, null, 22, -1);
+      AddGroupCenter(false, Group_TextWidth, null, null, RalmeMexLanguage.TextWriterWindowGroupTextWidth, -1);
       AddLineCenter(0);
-      AddCheckedLine(0, Checked_Width, null, null, 26, 27);
+      AddCheckedLine(0, Checked_Width, null, null, RalmeMexLanguage.TextWriterWindowCheckedTextWidth, RalmeMexLanguage.TextWriterWindowCheckedTipTextWidth);
       AddValueInt32Line(false, false, 0, Value_Width, 100000, 1, 100000);
       AddLineCenterEnd(false, true);
-      AddGroupCenterEnd(true, false, Timing);
+      AddGroupCenterEnd(true, false, GroupSpace);
 
-      AddGroupCenter(false, Group_Color, null, null, 23, -1);
+      AddGroupCenter(false, Group_Color, null, null, RalmeMexLanguage.TextWriterWindowGroupColor, -1);
       AddLineCenter(0);
-      AddButtonImageLine(0, Button_ColorFind, Symbol_Find, null, 31);
-      AddButtonImageLine(Timing2, Button_ColorEdit, Symbol_Edit, null, 32);
-      AddButtonImageLine(0, Button_ColorDelete, Symbol_Remove, null, 33);
+      AddButtonImageLine(0, Button_ColorFind, Symbol_Find, null, RalmeMexLanguage.TextWriterWindowButtonColorFind);
+      AddButtonImageLine(ButtonSpace, Button_ColorEdit, Symbol_Edit, null, RalmeMexLanguage.TextWriterWindowButtonColorEdit);
+      AddButtonImageLine(0, Button_ColorDelete, Symbol_Remove, null, RalmeMexLanguage.TextWriterWindowButtonColorDelete);
       AddLineCenterEnd(false, true);
-      AddControlCenter(true, true, true, true, true, 0, 0, Timing, MyColorColumn, new Size(0, MyColorColumn.ColumnHeight + (MyColorColumn.RowHeight * 5)));
-      AddGroupCenterEnd(true, true, Timing);
+      AddControlCenter(true, true, true, true, true, 0, 0, GroupSpace, MyColorColumn, new Size(0, MyColorColumn.ColumnHeight + (MyColorColumn.RowHeight * 5)));
+      AddGroupCenterEnd(true, true, GroupSpace);
     }
 
     private void InstallFont()
@@ -162,19 +160,18 @@ namespace RalmeMex
 
       MyFontColumn.ImageStrip = SymbolImage;
       MyFontColumn.ImageStripMode = TDDrawMode.Bottom;
-      // Symbol_Copy is 10 and Symbol_Select is 0, so the rectangle before zoom is (10, 0, 20, 20).
-      MyFontColumn.ImageStripRect = TDGlobalSetting.ZoomRectangle(Symbol_Copy, Symbol_Select, 20, 20);
+      MyFontColumn.ImageStripRect = TDGlobalSetting.ZoomRectangle(10, 0, 20, 20);
 
       // The horizontal text padding is taken off the zoomed 40 for the usage column's width.
       int LetterWidth = TDGlobalSetting.ZoomInt32(40) - MyFontColumn.TextPadding.Horizontal;
 
-      TDColumnItem In2 = new TDColumnItem(LetterWidth, null);
-      In2.TipText = Language[38];
-      MyFontColumn.AddColumnItem(In2);
-      MyFontColumn.AddColumnItem(new TDColumnItem(TDColumnStyleFlags.AlignHorizontalCenter, Language[34], null));
-      MyFontColumn.AddColumnItem(new TDColumnItem(TDColumnStyleFlags.AlignHorizontalCenter, Language[35], null));
-      MyFontColumn.AddColumnItem(new TDColumnItem(TDColumnStyleFlags.AlignHorizontalCenter, Language[36], null));
-      MyFontColumn.AddColumnItem(new TDColumnItem(TDColumnStyleFlags.AlignHorizontalCenter, Language[37], null));
+      TDColumnItem UsedItem = new TDColumnItem(LetterWidth, null);
+      UsedItem.TipText = Language[RalmeMexLanguage.TextWriterWindowColumnFontTipSelect];
+      MyFontColumn.AddColumnItem(UsedItem);
+      MyFontColumn.AddColumnItem(new TDColumnItem(TDColumnStyleFlags.AlignHorizontalCenter, Language[RalmeMexLanguage.TextWriterWindowColumnFontName], null));
+      MyFontColumn.AddColumnItem(new TDColumnItem(TDColumnStyleFlags.AlignHorizontalCenter, Language[RalmeMexLanguage.TextWriterWindowColumnFontSize], null));
+      MyFontColumn.AddColumnItem(new TDColumnItem(TDColumnStyleFlags.AlignHorizontalCenter, Language[RalmeMexLanguage.TextWriterWindowColumnFontBold], null));
+      MyFontColumn.AddColumnItem(new TDColumnItem(TDColumnStyleFlags.AlignHorizontalCenter, Language[RalmeMexLanguage.TextWriterWindowColumnFontItalic], null));
       MyFontColumn.ColumnAutoSize();
       MyFontColumn.UpdateAutoSize();
       MyFontColumn.UpdateList();
@@ -188,15 +185,15 @@ namespace RalmeMex
 
       MyColorColumn.ImageStrip = SymbolImage;
       MyColorColumn.ImageStripMode = TDDrawMode.Bottom;
-      MyColorColumn.ImageStripRect = TDGlobalSetting.ZoomRectangle(Symbol_Copy, Symbol_Select, 20, 20);
+      MyColorColumn.ImageStripRect = TDGlobalSetting.ZoomRectangle(10, 0, 20, 20);
 
       int LetterWidth = TDGlobalSetting.ZoomInt32(40) - MyColorColumn.TextPadding.Horizontal;
 
-      TDColumnItem In1 = new TDColumnItem(LetterWidth, null);
-      In1.TipText = Language[40];
-      MyColorColumn.AddColumnItem(In1);
+      TDColumnItem UsedItem = new TDColumnItem(LetterWidth, null);
+      UsedItem.TipText = Language[RalmeMexLanguage.TextWriterWindowColumnColorTipSelect];
+      MyColorColumn.AddColumnItem(UsedItem);
       // The five spaces on each side widen the header text, which ColumnAutoSize then measures.
-      MyColorColumn.AddColumnItem(new TDColumnItem(TDColumnStyleFlags.AlignHorizontalCenter, String.Concat("     ", Language[39], "     "), null));      
+      MyColorColumn.AddColumnItem(new TDColumnItem(TDColumnStyleFlags.AlignHorizontalCenter, String.Concat("     ", Language[RalmeMexLanguage.TextWriterWindowColumnColorName], "     "), null));      
       // This empty third column is ColumnColor_Empty. AddColorRow adds an empty cell to fill it.
       MyColorColumn.AddColumnItem(new TDColumnItem(TDColumnStyleFlags.None, "", null));
       MyColorColumn.ColumnAutoSize();
@@ -217,8 +214,7 @@ namespace RalmeMex
         Row.AddRowSelectableImage(null, -1);
 
       // The name is drawn in the font's own family and style, at a fixed zoomed pixel size.
-      // Symbol_RestoreBackward is 12, so the unzoomed size is 12 px.
-      Row.AddRowSelectableFontText(new TDDrawFont(FontItem.Font.Family, TDGlobalSetting.ZoomInt32(Symbol_RestoreBackward), FontItem.Font.Style, GraphicsUnit.Pixel), FontItem.Font.Name);
+      Row.AddRowSelectableFontText(new TDDrawFont(FontItem.Font.Family, TDGlobalSetting.ZoomInt32(12), FontItem.Font.Style, GraphicsUnit.Pixel), FontItem.Font.Name);
       Row.AddRowSelectableText(FontItem.Font.Size.ToString());
 
       // Bold and Italic use the select symbol as a tick, the same way the Used column does.
@@ -285,7 +281,7 @@ namespace RalmeMex
     /// </summary>
     private void UpdateFontID()
     {
-      MyFontColumn.SortRowList(SortFontComparsion);
+      MyFontColumn.SortRowList(SortFontComparison);
     }
 
     /// <summary>
@@ -300,14 +296,14 @@ namespace RalmeMex
       TDDrawTextLetterFont Item = (TDDrawTextLetterFont)MyFontColumn.RowSelectItem.Tag;
       
       // A font can be deleted only while unused, and found only while used.
-      SetButtonEnabled(true, Button_FontDelete, Item.HasFontUsed ? false : true);
+      SetButtonEnabled(true, Button_FontDelete, Item.HasFontUsed == false);
       SetButtonEnabled(true, Button_FontFind, Item.HasFontUsed);
     }
 
     /// <summary>
     /// Rows sort in ascending ID order.
     /// </summary>
-    private int SortFontComparsion(TDRowItem ItemA, TDRowItem ItemB)
+    private int SortFontComparison(TDRowItem ItemA, TDRowItem ItemB)
     {
       return ((TDDrawTextLetterFont)ItemA.Tag).ID.CompareTo(((TDDrawTextLetterFont)ItemB.Tag).ID);
     }
@@ -375,7 +371,7 @@ namespace RalmeMex
 
     private void UpdateColorID()
     {
-      MyColorColumn.SortRowList(SortColorComparsion);
+      MyColorColumn.SortRowList(SortColorComparison);
     }
 
     private void UpdateColorIDCaret()
@@ -385,11 +381,11 @@ namespace RalmeMex
 
       TDDrawTextLetterColor Item = (TDDrawTextLetterColor)MyColorColumn.RowSelectItem.Tag;
 
-      SetButtonEnabled(true, Button_ColorDelete, Item.HasColorUsed ? false : true);
+      SetButtonEnabled(true, Button_ColorDelete, Item.HasColorUsed == false);
       SetButtonEnabled(true, Button_ColorFind, Item.HasColorUsed);
     }
 
-    private int SortColorComparsion(TDRowItem ItemA, TDRowItem ItemB)
+    private int SortColorComparison(TDRowItem ItemA, TDRowItem ItemB)
     {
       return ((TDDrawTextLetterColor)ItemA.Tag).ID.CompareTo(((TDDrawTextLetterColor)ItemB.Tag).ID);
     }
@@ -403,7 +399,7 @@ namespace RalmeMex
 
       MyTextControl.ChangedFont(Item);
 
-      SetButtonEnabled(true, Button_FontDelete, Item.HasFontUsed ? false : true);
+      SetButtonEnabled(true, Button_FontDelete, Item.HasFontUsed == false);
       SetButtonEnabled(true, Button_FontFind, Item.HasFontUsed);
     }
 
@@ -415,7 +411,7 @@ namespace RalmeMex
 
       MyTextControl.ChangedColor(Item);
 
-      SetButtonEnabled(true, Button_ColorDelete, Item.HasColorUsed ? false : true);
+      SetButtonEnabled(true, Button_ColorDelete, Item.HasColorUsed == false);
       SetButtonEnabled(true, Button_ColorFind, Item.HasColorUsed);
     }
 
@@ -493,10 +489,10 @@ namespace RalmeMex
       if (UsePaint)
       {
         if (MyTextLetter.HasFontChanged)
-          ((TDDrawControl)MyFontColumn).UpdatePaint(false);
+          MyFontColumn.UpdatePaint(false);
 
         if (MyTextLetter.HasColorChanged)
-          ((TDDrawControl)MyColorColumn).UpdatePaint(false);
+          MyColorColumn.UpdatePaint(false);
       }
 
       if (MyTextLetter.IsSeparatorChanged)
@@ -575,7 +571,7 @@ namespace RalmeMex
 
           if (MyTextLetter.FontList.Count == 1)
           {
-            TDMessageLineWindow.ShowInformation(RalmeMexLanguage.TextWriterWindowText[41], null);
+            TDMessageLineWindow.ShowInformation(RalmeMexLanguage.TextWriterWindowText[RalmeMexLanguage.TextWriterWindowMessageLastFont], null);
           }
           else
           {
@@ -597,7 +593,7 @@ namespace RalmeMex
 
           if (MyTextLetter.ColorList.Count == 1)
           {
-            TDMessageLineWindow.ShowInformation(RalmeMexLanguage.TextWriterWindowText[42], null);
+            TDMessageLineWindow.ShowInformation(RalmeMexLanguage.TextWriterWindowText[RalmeMexLanguage.TextWriterWindowMessageLastColor], null);
           }
           else
           {
@@ -617,7 +613,7 @@ namespace RalmeMex
 
         case Slider_Zoom:
           // The slider gives percent. For example, 150 becomes a display factor of 1.5.
-          MyTextControl.UpdateDisplay((double)(Value / 100d));
+          MyTextControl.UpdateDisplay(Value / 100d);
           break;
       }
     }
