@@ -117,13 +117,13 @@ namespace RalmeMex
 		private bool LoadTextChar()
 		{
 			Reader.SetPosition(0);
-			int n = 1000;
-			if (Reader.Size < n)
+			int TestLength = 1000;
+			if (Reader.Size < TestLength)
 			{
-				n = (int)Reader.Size;
+				TestLength = (int)Reader.Size;
 			}
-			string String = Reader.GetStringChar(n);
-			foreach (char TestChar in String)
+			string Letter = Reader.GetStringChar(TestLength);
+			foreach (char TestChar in Letter)
 			{
 				if (char.GetUnicodeCategory(TestChar) != UnicodeCategory.Control || TestChar == '\r' || TestChar == '\n')
 				{
@@ -132,12 +132,12 @@ namespace RalmeMex
 				return SetError(Error_NoText);
 			}
 			Reader.SetPosition(0);
-			String = Reader.GetStringChar((int)Reader.Size);
+			Letter = Reader.GetStringChar((int)Reader.Size);
 			if (Reader.HasError == true)
 			{
 				return SetError(Error_Read);
 			}
-			Text = String;
+			Text = Letter;
 			return true;
 		}
 
@@ -150,13 +150,13 @@ namespace RalmeMex
 			}
 
 			Reader.SetPosition(0);
-			int n = 1000;
-			if (Reader.Size < n * 2)
+			int TestLength = 1000;
+			if (Reader.Size < TestLength * 2)
 			{
-				n = (int)(Reader.Size / 2);
+				TestLength = (int)(Reader.Size / 2);
 			}
-			string String = Reader.GetStringWChar(n);
-			foreach (char TestChar in String)
+			string Letter = Reader.GetStringWChar(TestLength);
+			foreach (char TestChar in Letter)
 			{
 				UnicodeCategory Category = char.GetUnicodeCategory(TestChar);
 				if (Category == UnicodeCategory.OtherNotAssigned)
@@ -170,12 +170,12 @@ namespace RalmeMex
 				return LoadTextChar();
 			}
 			Reader.SetPosition(0);
-			String = Reader.GetStringWChar((int)(Reader.Size / 2));
+			Letter = Reader.GetStringWChar((int)(Reader.Size / 2));
 			if (Reader.HasError == true)
 			{
 				return SetError(Error_Read);
 			}
-			Text = String;
+			Text = Letter;
 			return true;
 		}
 		private bool LoadTextFormatV1()
@@ -283,43 +283,43 @@ namespace RalmeMex
 
 			for (int i = 0; i < FontCount; i++)
 			{
-				int n = 1;
-				int RandomLetterCount = 0;
+				int InfoIndex = 1;
+				int FontLetterCount = 0;
 				Array.Clear(IDArray, 0, IDArray.Length);
 				for (int LetterIDIndex = 0; LetterIDIndex < LetterMemorySize; LetterIDIndex++)
 				{
-					if (InfoArray[n] == i)
+					if (InfoArray[InfoIndex] == i)
 					{
 						char TestLetter = LetterArray[LetterIDIndex];
 						if (IDArray[TestLetter] == 0)
 						{
 							IDArray[TestLetter] = 1;
-							RandomLetterCount++;
+							FontLetterCount++;
 						}
 					}
-					n += 3;
+					InfoIndex += 3;
 				}
-				n = 0;
-				char[] RandomLetterArray = new char[RandomLetterCount];
+				int LetterID = 0;
+				char[] FontLetterArray = new char[FontLetterCount];
 				for (int TestChar = 0; TestChar <= ushort.MaxValue; TestChar++)
 				{
 					if (IDArray[TestChar] != 1)
 					{
 						continue;
 					}
-					IDArray[TestChar] = (ushort)n;
-					RandomLetterArray[n] = (char)TestChar;
-					n++;
+					IDArray[TestChar] = (ushort)LetterID;
+					FontLetterArray[LetterID] = (char)TestChar;
+					LetterID++;
 				}
-				Memory.FontLetterArray[i] = RandomLetterArray;
-				n = 0;
+				Memory.FontLetterArray[i] = FontLetterArray;
+				InfoIndex = 0;
 				for (int LetterMemoryIndex = 0; LetterMemoryIndex < LetterMemorySize; LetterMemoryIndex++)
 				{
-					if (InfoArray[n + 1] == i)
+					if (InfoArray[InfoIndex + 1] == i)
 					{
-						Memory.AddInfoValues(LetterMemoryIndex, InfoArray[n], InfoArray[n + 1], InfoArray[n + 2], IDArray[LetterArray[LetterMemoryIndex]]);
+						Memory.AddInfoValues(LetterMemoryIndex, InfoArray[InfoIndex], InfoArray[InfoIndex + 1], InfoArray[InfoIndex + 2], IDArray[LetterArray[LetterMemoryIndex]]);
 					}
-					n += 3;
+					InfoIndex += 3;
 				}
 			}
 			return true;
@@ -606,12 +606,12 @@ namespace RalmeMex
 
 		private bool LoadHeaderV1()
 		{
-			byte Byte = Reader.GetUInt8();
-			if (Byte > 3)
+			byte AlignmentByte = Reader.GetUInt8();
+			if (AlignmentByte > (byte)TDDrawTextAlignment.Justified)
 			{
 				return SetError(Error_Header);
 			}
-			Alignment = (TDDrawTextAlignment)Byte;
+			Alignment = (TDDrawTextAlignment)AlignmentByte;
 			Flags = Reader.GetUInt8();
 			if (Flags > Flag_Separator + Flag_TextWidth + Flag_Compress + Flag_Preview)
 			{
@@ -650,12 +650,12 @@ namespace RalmeMex
 		}
 		private bool LoadHeaderV2()
 		{
-			byte Byte = Reader.GetUInt8();
-			if (Byte > 3)
+			byte AlignmentByte = Reader.GetUInt8();
+			if (AlignmentByte > (byte)TDDrawTextAlignment.Justified)
 			{
 				return SetError(Error_Header);
 			}
-			Alignment = (TDDrawTextAlignment)Byte;
+			Alignment = (TDDrawTextAlignment)AlignmentByte;
 			Flags = Reader.GetUInt8();
 			if (Flags > Flag_Separator + Flag_TextWidth + Flag_Compress + Flag_Preview)
 			{

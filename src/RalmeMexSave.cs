@@ -40,7 +40,7 @@ namespace RalmeMex
 		{
 			get
 			{
-				if (Error != 0)
+				if (Error != Error_Nothing)
 				{
 					return true;
 				}
