@@ -35,18 +35,11 @@ namespace RalmeMex
 
             #region Language
 
-            String Language;
-
-            // Read once, so a single call fills the whole table in one language.
-            Language = MyTwoLetterISOLanguageName;
-
-
-
             #region GERMAN
 
             // The string switch compares exactly and is case-sensitive. "de" gives German, while
             // "DE", "de-DE" or null fall through to the English branch.
-            switch (Language)
+            switch (MyTwoLetterISOLanguageName)
             {
                 // German texts. Keep the same set of indices as the English branch. An index
                 // missed here stays null in a new table, or keeps its earlier text in a reused
@@ -122,8 +115,8 @@ namespace RalmeMex
                         Text[TextWriterWindowFileReadErrorFontMax] = "Die Datei enthält zu viele Schriftarten als für die Anwendung vorgegeben.";
                         Text[TextWriterWindowFileReadErrorColorMax] = "Die Datei enthält zu viele Farben als für die Anwendung vorgegeben.";
                         Text[TextWriterWindowFileReadErrorLetterMax] = "Die Datei enthält zu viele Buchstaben als für die Anwendung vorgegeben.";
-                        // Same meaning as index 326 in English. Keep both branches saying the same
-                        // thing when one is reworded.
+                        // Same meaning as the English text at this index. Keep both branches saying
+                        // the same thing when one is reworded.
                         Text[TextWriterWindowFileReadErrorDocumentFactor] = "Die Darstellungsgröße für das Dokument stimmt nicht mit der für die Anwendung angegebenen Größe überein.";
                         Text[TextWriterWindowErrorFontMax] = "Der Text enthält zu viele neue Schriftarten. Entfernen Sie nicht benötigte Schriften aus der Liste.";
                         Text[TextWriterWindowErrorColorMax] = "Der Text enthält zu viele neue Farben. Entfernen Sie nicht benötigte Farben aus der Liste.";

@@ -2,14 +2,14 @@ namespace RalmeMex
 {
   public enum TDFontTextLetterRestoreType : byte
   {
-    InsertText = (byte) 0,
-    InsertFont = (byte) 1,
-    InsertColor = (byte) 2,
-    InsertFontColor = (byte) 3,
-    RemoveText = (byte) 4,
-    RemoveFont = (byte) 5,
-    RemoveColor = (byte) 6,
-    ChangedFont = (byte) 7,
-    ChangedColor = (byte) 8,
+    InsertText = 0,
+    InsertFont = 1,
+    InsertColor = 2,
+    InsertFontColor = 3,
+    RemoveText = 4,
+    RemoveFont = 5,
+    RemoveColor = 6,
+    ChangedFont = 7,
+    ChangedColor = 8,
   }
 }

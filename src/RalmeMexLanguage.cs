@@ -157,11 +157,7 @@ namespace RalmeMex
         /// </summary>
         static RalmeMexLanguage()
         {
-            String LanguageName;
-
-            LanguageName = System.Globalization.CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
-
-            MyTwoLetterISOLanguageName = LanguageName;
+            MyTwoLetterISOLanguageName = System.Globalization.CultureInfo.CurrentCulture.TwoLetterISOLanguageName;
         }
 
         #endregion Constructor
