@@ -2097,10 +2097,9 @@ namespace RalmeMex
             if (UseFileSize)
                 return 0;
 
-            int Error = Save.Error;
-            switch (Error)
+            switch (Save.Error)
             {
-                case 2:
+                case TDFontTextLetterSave.Error_Create:
                     TDMessageLineWindow.ShowError(MyLanguage[2], FilePath);
                     break;
                 default:
@@ -2117,19 +2116,19 @@ namespace RalmeMex
             {
                 switch (Load.Error)
                 {
-                    case 1:
+                    case TDFontTextLetterLoad.Error_Open:
                         TDMessageLineWindow.ShowError(MyLanguage[4], FilePath);
                         break;
-                    case 2:
+                    case TDFontTextLetterLoad.Error_NoText:
                         TDMessageLineWindow.ShowError(MyLanguage[5], FilePath);
                         break;
-                    case 3:
+                    case TDFontTextLetterLoad.Error_Read:
                         TDMessageLineWindow.ShowError(MyLanguage[6], FilePath);
                         break;
-                    case 4:
+                    case TDFontTextLetterLoad.Error_Version:
                         TDMessageLineWindow.ShowError(MyLanguage[7], FilePath);
                         break;
-                    case 7:
+                    case TDFontTextLetterLoad.Error_Font:
                         TDMessageLineWindow.ShowError(MyLanguage[8], FilePath);
                         break;
                     default:

@@ -16,11 +16,11 @@ namespace RalmeMex
     public const int Error_Header = 5;
     public const int Error_Format = 6;
     public const int Error_Font = 7;
-    private const byte Version_Default = (byte) 1;
-    private const byte Flag_Separator = (byte) 1;
-    private const byte Flag_TextWidth = (byte) 2;
-    private const byte Flag_Compress = (byte) 4;
-    private const byte Flag_Preview = (byte) 8;
+    private const byte Version_Default = 1;
+    private const byte Flag_Separator = 1;
+    private const byte Flag_TextWidth = 2;
+    private const byte Flag_Compress = 4;
+    private const byte Flag_Preview = 8;
     public int Error;
     public TDDrawFontLetter FontLetter;
     public string FilePath;
@@ -38,7 +38,7 @@ namespace RalmeMex
     {
       get
       {
-        return this.Error != 0;
+        return this.Error != Error_Nothing;
       }
     }
 
@@ -46,7 +46,7 @@ namespace RalmeMex
     {
       get
       {
-        return ((int) this.Flags & 1) != 0;
+        return (this.Flags & Flag_Separator) != 0;
       }
     }
 
@@ -54,7 +54,7 @@ namespace RalmeMex
     {
       get
       {
-        return ((int) this.Flags & 2) != 0;
+        return (this.Flags & Flag_TextWidth) != 0;
       }
     }
 
@@ -62,7 +62,7 @@ namespace RalmeMex
     {
       get
       {
-        return ((int) this.Flags & 4) != 0;
+        return (this.Flags & Flag_Compress) != 0;
       }
     }
 
@@ -70,7 +70,7 @@ namespace RalmeMex
     {
       get
       {
-        return ((int) this.Flags & 8) != 0;
+        return (this.Flags & Flag_Preview) != 0;
       }
     }
 
@@ -89,22 +89,22 @@ namespace RalmeMex
     {
       this.Reader.SetPosition(0L);
       int Length = 1000;
-      if ((long) Length > this.Reader.Size)
+      if (Length > this.Reader.Size)
         Length = (int) this.Reader.Size;
       string Text = this.Reader.GetStringChar(Length);
       foreach (char c in Text)
       {
         if (char.GetUnicodeCategory(c) == UnicodeCategory.Control && c != '\r' && c != '\n')
-          return this.SetError(2);
+          return this.SetError(Error_NoText);
       }
       this.Reader.SetPosition(0L);
-      string str = this.Reader.GetStringChar((int) this.Reader.Size);
+      string FileText = this.Reader.GetStringChar((int) this.Reader.Size);
       if (this.Reader.HasError)
-        return this.SetError(3);
+        return this.SetError(Error_Read);
       this.FontLetter = new TDDrawFontLetter();
       this.FontLetter.SetFont(this.DefaultFont, 0);
       this.FontLetter.SetColor(this.DefaultColor, 0);
-      this.FontLetter.InsertString(0, 0, 0, str, 0, str.Length);
+      this.FontLetter.InsertString(0, 0, 0, FileText, 0, FileText.Length);
       this.FontArray = new TDDrawFont[1];
       this.FontArray[0] = this.DefaultFont;
       this.ColorArray = new uint[1];
@@ -114,11 +114,11 @@ namespace RalmeMex
 
     private bool LoadTextWChar()
     {
-      if ((long) ((ulong) this.Reader.Size / 2UL * 2UL) != this.Reader.Size)
+      if (this.Reader.Size / 2 * 2 != this.Reader.Size)
         return this.LoadTextChar();
       this.Reader.SetPosition(0L);
       int Length = 1000;
-      if (this.Reader.Size < (long) (Length * 2))
+      if (this.Reader.Size < Length * 2)
         Length = (int) (this.Reader.Size / 2L);
       string Text = this.Reader.GetStringWChar(Length);
       foreach (char Character in Text)
@@ -130,13 +130,13 @@ namespace RalmeMex
           return this.LoadTextChar();
       }
       this.Reader.SetPosition(0L);
-      string str = this.Reader.GetStringWChar((int) (this.Reader.Size / 2L));
+      string FileText = this.Reader.GetStringWChar((int) (this.Reader.Size / 2L));
       if (this.Reader.HasError)
-        return this.SetError(3);
+        return this.SetError(Error_Read);
       this.FontLetter = new TDDrawFontLetter();
       this.FontLetter.SetFont(this.DefaultFont, 0);
       this.FontLetter.SetColor(this.DefaultColor, 0);
-      this.FontLetter.InsertString(0, 0, 0, str, 0, str.Length);
+      this.FontLetter.InsertString(0, 0, 0, FileText, 0, FileText.Length);
       this.FontArray = new TDDrawFont[1];
       this.FontArray[0] = this.DefaultFont;
       this.ColorArray = new uint[1];
@@ -149,41 +149,41 @@ namespace RalmeMex
       if (this.Reader.GetStringFourChar() != "TDTW")
         return this.LoadTextWChar();
       byte Version = this.Reader.GetUInt8();
-      if (Version == (byte) 0 || Version > (byte) 1)
-        return this.SetError(4);
+      if (Version == 0 || Version > Version_Default)
+        return this.SetError(Error_Version);
       byte Align = this.Reader.GetUInt8();
-      if (Align > (byte) 3)
-        return this.SetError(5);
+      if (Align > (byte) TDDrawTextAlignment.Justified)
+        return this.SetError(Error_Header);
       this.Alignment = (TDDrawTextAlignment) Align;
       this.Flags = this.Reader.GetUInt8();
-      if (this.Flags > (byte) 15)
-        return this.SetError(5);
+      if (this.Flags > Flag_Separator + Flag_TextWidth + Flag_Compress + Flag_Preview)
+        return this.SetError(Error_Header);
       if (this.UsePreview)
       {
-        long PreviewSize = (long) this.Reader.GetInt32();
+        long PreviewSize = this.Reader.GetInt32();
         this.Reader.SetPosition(this.Reader.Position + PreviewSize);
         if (this.Reader.HasError)
-          return this.SetError(5);
+          return this.SetError(Error_Header);
       }
       if (this.UseSeparator)
       {
         this.Separator = this.Reader.GetWChar();
         if (char.IsControl(this.Separator))
-          return this.SetError(5);
+          return this.SetError(Error_Header);
       }
       if (this.UseTextWidth)
       {
         this.TextWidth = this.Reader.GetInt32();
         if (this.TextWidth < 0 || this.TextWidth > 100000)
-          return this.SetError(5);
+          return this.SetError(Error_Header);
       }
       int LetterLength = this.Reader.GetInt32();
       if (LetterLength < 0)
-        return this.SetError(6);
+        return this.SetError(Error_Format);
       if (LetterLength == 0)
       {
         if (this.Reader.HasError)
-          return this.SetError(3);
+          return this.SetError(Error_Read);
         this.FontArray = new TDDrawFont[1]
         {
           this.DefaultFont
@@ -201,9 +201,9 @@ namespace RalmeMex
       }
       if (this.UseCompress)
         return this.LoadTextCompress(LetterLength);
-      int FontCount = (int) this.Reader.GetUInt8();
+      int FontCount = this.Reader.GetUInt8();
       if (FontCount == 0)
-        return this.SetError(6);
+        return this.SetError(Error_Format);
       this.FontArray = new TDDrawFont[FontCount];
       for (int f = 0; f < FontCount; ++f)
       {
@@ -212,45 +212,45 @@ namespace RalmeMex
         float FontSize = this.Reader.GetSingle();
         this.FontArray[f] = new TDDrawFont(FontName, FontSize, FontStyle, GraphicsUnit.Pixel);
         if (this.FontArray[f].Name != FontName)
-          return this.SetError(7);
+          return this.SetError(Error_Font);
       }
       if (this.Reader.HasError)
-        return this.SetError(3);
-      int ColorCount = (int) this.Reader.GetUInt8();
+        return this.SetError(Error_Read);
+      int ColorCount = this.Reader.GetUInt8();
       if (ColorCount == 0)
-        return this.SetError(6);
+        return this.SetError(Error_Format);
       this.ColorArray = new uint[ColorCount];
       for (int n = 0; n < ColorCount; ++n)
       {
         this.ColorArray[n] = this.Reader.GetUInt32();
-        if (this.ColorArray[n] < 4278190080U)
-          return this.SetError(6);
+        if (this.ColorArray[n] < 0xFF000000)
+          return this.SetError(Error_Format);
       }
       if (this.Reader.HasError)
-        return this.SetError(3);
+        return this.SetError(Error_Read);
       this.FontLetter = new TDDrawFontLetter();
       this.FontLetter.SetFont(this.FontArray);
       this.FontLetter.SetColor(this.ColorArray);
       if (this.UseSeparator)
         this.FontLetter.SetSeparator(this.Separator);
       this.FontLetter.SetLetterLength(LetterLength);
-      this.Reader.GetMemory(this.FontLetter.Memory, 0L, (long) this.FontLetter.MemorySize);
+      this.Reader.GetMemory(this.FontLetter.Memory, 0L, this.FontLetter.MemorySize);
       if (this.Reader.HasError)
-        return this.SetError(3);
-      this.Reader.GetMemory(this.FontLetter.InfoMemory, 0L, (long) this.FontLetter.InfoMemorySize);
+        return this.SetError(Error_Read);
+      this.Reader.GetMemory(this.FontLetter.InfoMemory, 0L, this.FontLetter.InfoMemorySize);
       if (this.Reader.HasError)
-        return this.SetError(3);
-      this.Reader.GetMemory(this.FontLetter.SizeMemory, 0L, (long) this.FontLetter.SizeMemorySize);
+        return this.SetError(Error_Read);
+      this.Reader.GetMemory(this.FontLetter.SizeMemory, 0L, this.FontLetter.SizeMemorySize);
       if (this.Reader.HasError)
-        return this.SetError(3);
+        return this.SetError(Error_Read);
       return true;
     }
 
     private bool LoadTextCompress(int LetterLength)
     {
-      int FontCount = (int) this.Reader.GetUInt8();
+      int FontCount = this.Reader.GetUInt8();
       if (FontCount == 0)
-        return this.SetError(6);
+        return this.SetError(Error_Format);
       this.FontArray = new TDDrawFont[FontCount];
       List<byte[]> ByteArrayList = new List<byte[]>();
       List<char[]> CharArrayList = new List<char[]>();
@@ -261,24 +261,24 @@ namespace RalmeMex
         float FontSize = this.Reader.GetSingle();
         this.FontArray[f] = new TDDrawFont(FontName, FontSize, FontStyle, GraphicsUnit.Pixel);
         if (this.FontArray[f].Name != FontName)
-          return this.SetError(7);
+          return this.SetError(Error_Font);
         CharArrayList.Add(this.Reader.GetWCharArray());
         ByteArrayList.Add(this.Reader.GetByteArray());
       }
       if (this.Reader.HasError)
-        return this.SetError(3);
-      int ColorCount = (int) this.Reader.GetUInt8();
+        return this.SetError(Error_Read);
+      int ColorCount = this.Reader.GetUInt8();
       if (ColorCount == 0)
-        return this.SetError(6);
+        return this.SetError(Error_Format);
       this.ColorArray = new uint[ColorCount];
       for (int n = 0; n < ColorCount; ++n)
       {
         this.ColorArray[n] = this.Reader.GetUInt32();
-        if (this.ColorArray[n] < 4278190080U)
-          return this.SetError(6);
+        if (this.ColorArray[n] < 0xFF000000)
+          return this.SetError(Error_Format);
       }
       if (this.Reader.HasError)
-        return this.SetError(3);
+        return this.SetError(Error_Read);
       this.FontLetter = new TDDrawFontLetter();
       this.FontLetter.SetFont(this.FontArray);
       this.FontLetter.SetColor(this.ColorArray);
@@ -287,27 +287,27 @@ namespace RalmeMex
       this.FontLetter.SetLetterLength(LetterLength);
       this.FontLetter.SetInfoTypeCompress(this.Reader.GetByteArray());
       if (this.Reader.HasError)
-        return this.SetError(3);
+        return this.SetError(Error_Read);
       if (FontCount > 1)
       {
         this.FontLetter.SetInfoFontCompress(this.Reader.GetByteArray(), FontCount);
         if (this.Reader.HasError)
-          return this.SetError(3);
+          return this.SetError(Error_Read);
       }
       if (ColorCount > 1)
       {
         this.FontLetter.SetInfoColorCompress(this.Reader.GetByteArray(), ColorCount);
         if (this.Reader.HasError)
-          return this.SetError(3);
+          return this.SetError(Error_Read);
       }
       int IndexNumber = this.Reader.GetInt32();
       if (IndexNumber < 1 || IndexNumber > 65536)
-        return this.SetError(6);
+        return this.SetError(Error_Format);
       if (IndexNumber > 1)
       {
         this.FontLetter.SetLetterIndexCompress(this.Reader.GetByteArray(), IndexNumber);
         if (this.Reader.HasError)
-          return this.SetError(3);
+          return this.SetError(Error_Read);
       }
       for (int f = 0; f < FontCount; ++f)
         this.FontLetter.SetFontLetterSizeToByteArray(f, CharArrayList[f], ByteArrayList[f]);
@@ -316,26 +316,26 @@ namespace RalmeMex
 
     public static TDFontTextLetterLoad Load(string FilePath, TDDrawFont DefaultFont, uint DefaultColor)
     {
-      TDFontTextLetterLoad fontTextLetterLoad = new TDFontTextLetterLoad();
-      fontTextLetterLoad.FilePath = FilePath;
-      fontTextLetterLoad.DefaultFont = DefaultFont;
-      fontTextLetterLoad.DefaultColor = DefaultColor;
-      fontTextLetterLoad.Reader = new IOBinaryReader(1000000);
-      if (!fontTextLetterLoad.Reader.Open(FilePath))
+      TDFontTextLetterLoad Data = new TDFontTextLetterLoad();
+      Data.FilePath = FilePath;
+      Data.DefaultFont = DefaultFont;
+      Data.DefaultColor = DefaultColor;
+      Data.Reader = new IOBinaryReader(1000000);
+      if (!Data.Reader.Open(FilePath))
       {
-        fontTextLetterLoad.Error = 1;
-        return fontTextLetterLoad;
+        Data.Error = Error_Open;
+        return Data;
       }
-      if (fontTextLetterLoad.Reader.Size == 0L)
+      if (Data.Reader.Size == 0L)
       {
-        fontTextLetterLoad.Error = 2;
-        fontTextLetterLoad.Reader.Close();
-        return fontTextLetterLoad;
+        Data.Error = Error_NoText;
+        Data.Reader.Close();
+        return Data;
       }
-      if (!fontTextLetterLoad.LoadTextFormat())
-        return fontTextLetterLoad;
-      fontTextLetterLoad.Reader.Close();
-      return fontTextLetterLoad;
+      if (!Data.LoadTextFormat())
+        return Data;
+      Data.Reader.Close();
+      return Data;
     }
   }
 }

@@ -12,11 +12,11 @@ namespace RalmeMex
     public const int Type_Text = 0;
     public const int Type_TextFormat = 1;
     public const int Type_TextCompress = 2;
-    private const byte Version_Default = (byte) 1;
-    private const byte Flag_Separator = (byte) 1;
-    private const byte Flag_TextWidth = (byte) 2;
-    private const byte Flag_Compress = (byte) 4;
-    private const byte Flag_Preview = (byte) 8;
+    private const byte Version_Default = 1;
+    private const byte Flag_Separator = 1;
+    private const byte Flag_TextWidth = 2;
+    private const byte Flag_Compress = 4;
+    private const byte Flag_Preview = 8;
     public int Error;
     public TDDrawFontLetter FontLetter;
     public string FilePath;
@@ -32,7 +32,7 @@ namespace RalmeMex
     {
       get
       {
-        return this.Error != 0;
+        return this.Error != Error_Nothing;
       }
     }
 
@@ -40,7 +40,7 @@ namespace RalmeMex
     {
       get
       {
-        return ((int) this.Flags & 1) != 0;
+        return (this.Flags & Flag_Separator) != 0;
       }
     }
 
@@ -48,7 +48,7 @@ namespace RalmeMex
     {
       get
       {
-        return ((int) this.Flags & 2) != 0;
+        return (this.Flags & Flag_TextWidth) != 0;
       }
     }
 
@@ -56,7 +56,7 @@ namespace RalmeMex
     {
       get
       {
-        return ((int) this.Flags & 4) != 0;
+        return (this.Flags & Flag_Compress) != 0;
       }
     }
 
@@ -64,18 +64,18 @@ namespace RalmeMex
     {
       get
       {
-        return ((int) this.Flags & 8) != 0;
+        return (this.Flags & Flag_Preview) != 0;
       }
     }
 
     public TDFontTextLetterSave(bool UseSeparator, bool UseTextWidth, char Separator, int TextWidth, TDDrawFont[] FontArray, uint[] ColorArray, byte[] PreviewArray)
     {
       if (UseSeparator)
-        this.Flags |= (byte) 1;
+        this.Flags |= Flag_Separator;
       if (UseTextWidth)
-        this.Flags |= (byte) 2;
+        this.Flags |= Flag_TextWidth;
       if (PreviewArray != null)
-        this.Flags |= (byte) 8;
+        this.Flags |= Flag_Preview;
       this.Separator = Separator;
       this.TextWidth = TextWidth;
       this.FontArray = FontArray;
@@ -94,15 +94,15 @@ namespace RalmeMex
     {
       if (!this.FontLetter.HasMemory)
         return true;
-      if (this.Writer.SetMemory(this.FontLetter.Memory, 0L, (long) this.FontLetter.MemorySize))
+      if (this.Writer.SetMemory(this.FontLetter.Memory, 0L, this.FontLetter.MemorySize))
         return true;
-      return this.SetError(3);
+      return this.SetError(Error_Save);
     }
 
     private bool SaveTextFormat()
     {
       this.Writer.SetStringFourChar("TDTW");
-      this.Writer.SetUInt8((byte) 1);
+      this.Writer.SetUInt8(Version_Default);
       this.Writer.SetUInt8((byte) this.FontLetter.Alignment);
       this.Writer.SetUInt8(this.Flags);
       if (this.UsePreview)
@@ -113,7 +113,7 @@ namespace RalmeMex
         this.Writer.SetInt32(this.TextWidth);
       this.Writer.SetInt32(this.FontLetter.LetterLength);
       if (this.Writer.HasError)
-        return this.SetError(3);
+        return this.SetError(Error_Save);
       if (this.FontLetter.LetterLength == 0)
         return true;
       int FontCount = 0;
@@ -124,34 +124,34 @@ namespace RalmeMex
       this.Writer.SetUInt8((byte) FontCount);
       for (int f = 0; f < FontCount; ++f)
       {
-        TDDrawFont font = this.FontArray[(int) FontIndexArray[f]];
-        this.Writer.SetString(font.Name);
-        this.Writer.SetUInt8((byte) font.Style);
-        this.Writer.SetSingle(font.Size);
+        TDDrawFont Font = this.FontArray[FontIndexArray[f]];
+        this.Writer.SetString(Font.Name);
+        this.Writer.SetUInt8((byte) Font.Style);
+        this.Writer.SetSingle(Font.Size);
       }
       this.Writer.SetUInt8((byte) ColorCount);
       for (int c = 0; c < ColorCount; ++c)
-        this.Writer.SetUInt32(this.ColorArray[(int) ColorIndexArray[c]]);
+        this.Writer.SetUInt32(this.ColorArray[ColorIndexArray[c]]);
       if (this.Writer.HasError)
       {
         this.FontLetter.ResetSort(FontIndexArray, ColorIndexArray);
-        return this.SetError(3);
+        return this.SetError(Error_Save);
       }
-      this.Writer.SetMemory(this.FontLetter.Memory, 0L, (long) this.FontLetter.MemorySize);
-      this.Writer.SetMemory(this.FontLetter.InfoMemory, 0L, (long) this.FontLetter.InfoMemorySize);
-      this.Writer.SetMemory(this.FontLetter.SizeMemory, 0L, (long) this.FontLetter.SizeMemorySize);
+      this.Writer.SetMemory(this.FontLetter.Memory, 0L, this.FontLetter.MemorySize);
+      this.Writer.SetMemory(this.FontLetter.InfoMemory, 0L, this.FontLetter.InfoMemorySize);
+      this.Writer.SetMemory(this.FontLetter.SizeMemory, 0L, this.FontLetter.SizeMemorySize);
       this.FontLetter.ResetSort(FontIndexArray, ColorIndexArray);
       if (this.Writer.HasError)
-        return this.SetError(3);
+        return this.SetError(Error_Save);
       return true;
     }
 
     private bool SaveTextCompress()
     {
       this.Writer.SetStringFourChar("TDTW");
-      this.Writer.SetUInt8((byte) 1);
+      this.Writer.SetUInt8(Version_Default);
       this.Writer.SetUInt8((byte) this.FontLetter.Alignment);
-      this.Writer.SetUInt8((byte) ((uint) this.Flags | 4U));
+      this.Writer.SetUInt8((byte) (this.Flags | Flag_Compress));
       if (this.UsePreview)
         this.Writer.SetByteArray(this.PreviewArray);
       if (this.UseSeparator)
@@ -160,7 +160,7 @@ namespace RalmeMex
         this.Writer.SetInt32(this.TextWidth);
       this.Writer.SetInt32(this.FontLetter.LetterLength);
       if (this.Writer.HasError)
-        return this.SetError(3);
+        return this.SetError(Error_Save);
       if (this.FontLetter.LetterLength == 0)
         return true;
       int FontCount = 0;
@@ -173,10 +173,10 @@ namespace RalmeMex
       this.Writer.SetUInt8((byte) FontCount);
       for (int i = 0; i < FontCount; ++i)
       {
-        TDDrawFont font = this.FontArray[(int) FontIndexArray[i]];
-        this.Writer.SetString(font.Name);
-        this.Writer.SetUInt8((byte) font.Style);
-        this.Writer.SetSingle(font.Size);
+        TDDrawFont Font = this.FontArray[FontIndexArray[i]];
+        this.Writer.SetString(Font.Name);
+        this.Writer.SetUInt8((byte) Font.Style);
+        this.Writer.SetSingle(Font.Size);
         byte[] ByteArray = new byte[0];
         char[] CharArray = this.FontLetter.GetFontLetterSizeToByteArray(i, ref ByteArray);
         if (IndexNumber < CharArray.Length)
@@ -187,12 +187,12 @@ namespace RalmeMex
       }
       this.Writer.SetUInt8((byte) ColorCount);
       for (int i = 0; i < ColorCount; ++i)
-        this.Writer.SetUInt32(this.ColorArray[(int) ColorIndexArray[i]]);
+        this.Writer.SetUInt32(this.ColorArray[ColorIndexArray[i]]);
       if (this.Writer.HasError)
       {
         this.FontLetter.ResetSort(FontIndexArray, ColorIndexArray);
         this.FontLetter.ReleaseIndexMemory();
-        return this.SetError(3);
+        return this.SetError(Error_Save);
       }
       this.Writer.SetByteArray(this.FontLetter.GetInfoTypeCompress());
       if (FontCount > 1)
@@ -205,7 +205,7 @@ namespace RalmeMex
       this.FontLetter.ResetSort(FontIndexArray, ColorIndexArray);
       this.FontLetter.ReleaseIndexMemory();
       if (this.Writer.HasError)
-        return this.SetError(3);
+        return this.SetError(Error_Save);
       return true;
     }
 
@@ -213,7 +213,7 @@ namespace RalmeMex
     {
       if (FontLetter == null)
       {
-        this.Error = 1;
+        this.Error = Error_Default;
         return false;
       }
       this.FilePath = FilePath;
@@ -223,28 +223,28 @@ namespace RalmeMex
       {
         if (FilePath == null || FilePath == string.Empty)
         {
-          this.Error = 1;
+          this.Error = Error_Default;
           return false;
         }
         if (!this.Writer.Create(FilePath))
-          return this.SetError(2);
+          return this.SetError(Error_Create);
       }
       switch (Type)
       {
-        case 0:
+        case Type_Text:
           if (!this.SaveText())
             return false;
           break;
-        case 1:
+        case Type_TextFormat:
           if (!this.SaveTextFormat())
             return false;
           break;
-        case 2:
+        case Type_TextCompress:
           if (!this.SaveTextCompress())
             return false;
           break;
         default:
-          return this.SetError(1);
+          return this.SetError(Error_Default);
       }
       if (UseFileSize)
       {
