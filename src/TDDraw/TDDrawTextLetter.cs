@@ -492,12 +492,14 @@ namespace TDDraw
 		{
 			int[] FontUsed = new int[MyFontList.Count];
 			int[] ColorUsed = new int[MyColorList.Count];
+			int[] FontLetterCount = new int[MyFontList.Count];
 			HashSet<int> LetterSet = new HashSet<int>();
 			foreach (TDLetter Letter in MyLetterList)
 			{
 				FontUsed[Letter.Font]++;
 				ColorUsed[Letter.Color]++;
-				LetterSet.Add(Letter.Font << 16 | Letter.Value);
+				if (LetterSet.Add(Letter.Font << 16 | Letter.Value) == true)
+					FontLetterCount[Letter.Font]++;
 			}
 			for (int Index = 0; Index < MyFontList.Count; Index++)
 			{
@@ -509,7 +511,7 @@ namespace TDDraw
 					AddFlags(Item.IsFontUsed ? TDDrawTextLetterFlags.FontUsed : TDDrawTextLetterFlags.FontUnused);
 				}
 				Item.UsedCount = FontUsed[Index];
-				Item.LetterCount = LetterSet.Count(Value => Value >> 16 == Index);
+				Item.LetterCount = FontLetterCount[Index];
 			}
 			for (int Index = 0; Index < MyColorList.Count; Index++)
 			{
